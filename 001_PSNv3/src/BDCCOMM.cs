@@ -29,6 +29,41 @@ namespace PSNv3
 
     }
 
+    /// <summary>
+    /// One job of the device's job list (BdcGetDevJobHistoryList); same layout rules as BDCCOMM.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
+    public struct BDCDEVJOBINFO
+    {
+        public UInt32 JobIndex;
+        public UInt32 Type;
+        public UInt32 JobStatus;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+        public string DriverJobID;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+        public string StatusDetails;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+        public string Destination;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 256)]
+        public byte[] Name;
+        public UInt32 DocCopyNumbers;
+        public UInt32 DocPageNumbers;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
+    public struct BDCDEVNAME
+    {
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+        public string ProductName;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct BDCDEVSTATUS
+    {
+        public UInt32 PrinterStatus;
+        public UInt32 ScannerStatus;
+    }
+
  
 
     #endregion

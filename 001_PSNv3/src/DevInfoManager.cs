@@ -8,7 +8,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Runtime.InteropServices;
-using PSNv3.OAServerHelper;
 using jp.dradevio.BT.PSN.PSRcvr;
 
 namespace PSNv3
@@ -754,7 +753,7 @@ namespace PSNv3
 						// set customsettinginfo
 						else if( child[i].Name == _CUSTOMSETTINGINFO_TAG )
 						{
-							KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cCustomSetting cs = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cCustomSetting();
+							DRADEVIO.OpenApiSDKv3.Outer.Struct.cCustomSetting cs = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cCustomSetting();
 							SetCustomSettingInfo( child[i], ref cs);
 							info.customSetting = cs;
 						}
@@ -1185,7 +1184,7 @@ namespace PSNv3
 			CreateAttribute( ref doc, ref nodeTmp, _DEVPUBLIC_ATTRIBUTE, devinfo.DevPublicEnable.ToString() );
 		}
 		
-		private void CreateCustomSettingInfoXml( ref XmlDocument doc, XmlElement elem, KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cCustomSetting cs, bool permitSave )
+		private void CreateCustomSettingInfoXml( ref XmlDocument doc, XmlElement elem, DRADEVIO.OpenApiSDKv3.Outer.Struct.cCustomSetting cs, bool permitSave )
 		{
 			XmlElement elm = doc.CreateElement( _CUSTOMSETTINGINFO_TAG );
 			XmlNode nodeTmp = elem.AppendChild( elm );
@@ -1209,7 +1208,7 @@ namespace PSNv3
 			}
 		}
 
-		private void CreateMiddleServerInfoXml( ref XmlDocument doc, XmlElement elem, KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerInf middleServerInf )
+		private void CreateMiddleServerInfoXml( ref XmlDocument doc, XmlElement elem, DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerInf middleServerInf )
 		{
 			XmlElement elm = doc.CreateElement( _MIDDLESERVERINFO_TAG );
 			XmlNode nodeTmp = elem.AppendChild( elm );
@@ -1231,7 +1230,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="middleServerEle"></param>
 		/// <param name="middleServerInf"></param>
-		private void CreateScreenInfoXml( ref XmlDocument doc , XmlElement middleServerEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerInf middleServerInf )
+		private void CreateScreenInfoXml( ref XmlDocument doc , XmlElement middleServerEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerInf middleServerInf )
 		{
 			XmlElement elm = doc.CreateElement( _SCREENINFO_TAG );
 			XmlNode nodeTmp = middleServerEle.AppendChild( elm );
@@ -1263,7 +1262,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="ScreenInfoElm"></param>
 		/// <param name="authInfo"></param>
-		private void CreateAuthInfoXml(ref XmlDocument doc , ref XmlElement ScreenInfoElm , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerAuthentication authInfo)
+		private void CreateAuthInfoXml(ref XmlDocument doc , ref XmlElement ScreenInfoElm , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerAuthentication authInfo)
 		{
 			// add elements
 			XmlElement elm = doc.CreateElement( _MSAUTHINFO_TAG );
@@ -1277,7 +1276,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="middleServerEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateControlInfoXml(ref XmlDocument doc , XmlElement middleServerEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateControlInfoXml(ref XmlDocument doc , XmlElement middleServerEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			XmlElement elm = doc.CreateElement( _CONTROL_TAG );
 			XmlNode nodeTmp = middleServerEle.AppendChild( elm );
@@ -1351,7 +1350,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="controlEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateStringTypeXml(ref XmlDocument doc , XmlElement controlEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateStringTypeXml(ref XmlDocument doc , XmlElement controlEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			// add elements
 			XmlElement elm = doc.CreateElement( _STRINGCONTROL_TAG );
@@ -1370,7 +1369,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="controlEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateSearchStringTypeXml(ref XmlDocument doc , XmlElement controlEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateSearchStringTypeXml(ref XmlDocument doc , XmlElement controlEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			// add elements
 			XmlElement elm = doc.CreateElement( _SEARCHSTRING_TAG );
@@ -1388,7 +1387,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="controlEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateStringSelectionTypeXml( ref XmlDocument doc , XmlElement controlEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateStringSelectionTypeXml( ref XmlDocument doc , XmlElement controlEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			XmlElement elm = doc.CreateElement( _STRINGSELECTION_TAG );
 			XmlNode nodeTmp = controlEle.AppendChild( elm );
@@ -1405,7 +1404,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="controlEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateNumericTypeXml(ref XmlDocument doc , XmlElement controlEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateNumericTypeXml(ref XmlDocument doc , XmlElement controlEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			XmlElement elm = doc.CreateElement( _NUMERICCONTROL_TAG );
 			XmlNode nodeTmp = controlEle.AppendChild( elm );
@@ -1422,7 +1421,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="controlEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateToggleTypeXml(ref XmlDocument doc , XmlElement controlEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateToggleTypeXml(ref XmlDocument doc , XmlElement controlEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			XmlElement elm = doc.CreateElement( _TOGGLECONTROL_TAG );
 			XmlNode nodeTmp = controlEle.AppendChild( elm );
@@ -1438,7 +1437,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="controlEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateDateAndTimeTypeXml(ref XmlDocument doc , XmlElement controlEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateDateAndTimeTypeXml(ref XmlDocument doc , XmlElement controlEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			XmlElement elm = doc.CreateElement( _DATEANDTIME_TAG );
 			XmlNode nodeTmp = controlEle.AppendChild( elm );
@@ -1453,7 +1452,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="controlEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateTextTypeXml(ref XmlDocument doc , XmlElement controlEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateTextTypeXml(ref XmlDocument doc , XmlElement controlEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			XmlElement elm = doc.CreateElement( _TEXT_TAG );
 			XmlNode nodeTmp = controlEle.AppendChild( elm );
@@ -1467,7 +1466,7 @@ namespace PSNv3
 		/// <param name="doc"></param>
 		/// <param name="controlEle"></param>
 		/// <param name="contInfo"></param>
-		private void CreateStaticSelectionTypeXml(ref XmlDocument doc , XmlElement controlEle , KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
+		private void CreateStaticSelectionTypeXml(ref XmlDocument doc , XmlElement controlEle , DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl contInfo )
 		{
 			// add elements
 			XmlElement elm = doc.CreateElement( _SELECTION_TAG );
@@ -1495,7 +1494,7 @@ namespace PSNv3
 		private void GetMiddleServerSettingInfoXml( ref XmlDocument doc, XmlNode node ,DevInfo devinfo )
 		{
 			short size = short.Parse( node.Attributes[ _ARRAYSIZE_ATTRIBUTE ].Value );
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl[] middleServerControl = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl[(int)size];
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl[] middleServerControl = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl[(int)size];
 			devinfo.MiddleServerInfo.GetMiddleServerInf.MiddleServerList.ArraySize = size;
 			devinfo.MiddleServerInfo.GetMiddleServerInf.MiddleServerList.MiddleServerControl = middleServerControl;
 			
@@ -1572,7 +1571,7 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="cont"></param>
-		private void  SetControlInfo( XmlNode node ,ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl cont )
+		private void  SetControlInfo( XmlNode node ,ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl cont )
 		{
 			//get attributes
 			cont.CustomName = node.Attributes[_CUSTUMNAME_ATTRIBUTE].Value;
@@ -1661,10 +1660,10 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="ctrlInf"></param>
-		private void SetStringControlInfo( XmlNode node, ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
+		private void SetStringControlInfo( XmlNode node, ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
 		{
 			XmlNode childNode = node.FirstChild;
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStringInputControl strCon = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStringInputControl();
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringInputControl strCon = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringInputControl();
 
 				strCon.Value = (string)childNode.Attributes[  _VALUE_ATTRIBUTE  ].Value ;
 				strCon.DisplayType = short.Parse( childNode.Attributes[ _DISPLAYTYPE_ATTRIBUTE ].Value );
@@ -1679,10 +1678,10 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="ctrlInf"></param>
-		private void SetTextControlInfo( XmlNode node , ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
+		private void SetTextControlInfo( XmlNode node , ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
 		{
 			XmlNode childNode = node.FirstChild;
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cTextControl text = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cTextControl();
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cTextControl text = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cTextControl();
 
 				text.Value = (string)childNode.Attributes[ _VALUE_ATTRIBUTE ].Value;
 
@@ -1694,10 +1693,10 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="ctrlInf"></param>
-		private void SetSearchStringControlInfo( XmlNode node , ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
+		private void SetSearchStringControlInfo( XmlNode node , ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
 		{
 			XmlNode childNode = node.FirstChild;
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStringControl searchS = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStringControl();
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringControl searchS = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringControl();
 
 				searchS.Value = (string)childNode.Attributes[ _VALUE_ATTRIBUTE ].Value;
 				searchS.KeyBoardType = short.Parse( childNode.Attributes[ _KEYBORD_ATTRIBUTE ].Value );
@@ -1712,10 +1711,10 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="ctrlInf"></param>
-		private void SetNumericControlInfo( XmlNode node , ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
+		private void SetNumericControlInfo( XmlNode node , ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
 		{
 			XmlNode childNode = node.FirstChild;
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cNumericControl numCon = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cNumericControl();
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cNumericControl numCon = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cNumericControl();
 
 				numCon.Value = long.Parse( childNode.Attributes[ _VALUE_ATTRIBUTE ].Value );
 				numCon.DisplayType = short.Parse( childNode.Attributes[ _DISPLAYTYPE_ATTRIBUTE ].Value );
@@ -1730,10 +1729,10 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="ctrlInf"></param>
-		private void SetToggleControlInfo( XmlNode node , ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
+		private void SetToggleControlInfo( XmlNode node , ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
 		{
 			XmlNode childNode = node.FirstChild;
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cToggleControl toggle = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cToggleControl();
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cToggleControl toggle = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cToggleControl();
 
 				toggle.Value = bool.Parse( childNode.Attributes[ _VALUE_ATTRIBUTE ].Value );
 				toggle.TrueButtonName = childNode.Attributes[ _TRUENAME_ATTRIBUTE ].Value;
@@ -1747,16 +1746,16 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="ctrlInf"></param>
-		private void SetDateAndTimeControlInfo( XmlNode node , ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
+		private void SetDateAndTimeControlInfo( XmlNode node , ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
 		{
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cDateAndTimeControl dt = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cDateAndTimeControl();
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cDateAndTimeControl dt = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cDateAndTimeControl();
 
 			this.SetDateAndTimeInfo( node , ref dt );
 
 			ctrlInf.DateAndTimeControl = dt;
 		}
 
-		private void SetDateAndTimeInfo( XmlNode node , ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cDateAndTimeControl ctrl )
+		private void SetDateAndTimeInfo( XmlNode node , ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cDateAndTimeControl ctrl )
 		{
 			XmlNode childNode = node.FirstChild;
 			ctrl.DisplayType = short.Parse( childNode.Attributes[ _DISPLAYTYPE_ATTRIBUTE ].Value );
@@ -1768,17 +1767,17 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="ctrlInf"></param>
-		private void SetStaticSelectionControlInfo( XmlNode node , ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
+		private void SetStaticSelectionControlInfo( XmlNode node , ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
 		{
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStaticSelectionControl selection = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStaticSelectionControl();
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cStaticSelectionControl selection = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cStaticSelectionControl();
 
 			selection.Value = node.FirstChild.Attributes[ _VALUE_ATTRIBUTE ].Value;
 
 			XmlNode childNode = node.FirstChild.FirstChild;
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStaticSelectionList list = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStaticSelectionList();
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cStaticSelectionList list = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cStaticSelectionList();
 
 			list.ArraySize = short.Parse( childNode.Attributes[ _ARRAYSIZE_ATTRIBUTE ].Value );
-			KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStaticSelectionData[] data = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStaticSelectionData[(int)list.ArraySize];
+			DRADEVIO.OpenApiSDKv3.Outer.Struct.cStaticSelectionData[] data = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cStaticSelectionData[(int)list.ArraySize];
 			for( int i = 0; i < list.ArraySize; i++ )
 			{
 				data[i].Id = childNode.ChildNodes[i].Attributes[ _ID_ATTRIBUTE ].Value;
@@ -1795,9 +1794,9 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="ctrlInf"></param>
-		private void SetStringSelectionControlInfo( XmlNode node , ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
+		private void SetStringSelectionControlInfo( XmlNode node , ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cMiddleServerControl ctrlInf )
 		{
-            KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStringSelectionControl stringsel = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cStringSelectionControl();
+            DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringSelectionControl stringsel = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringSelectionControl();
 
             stringsel.Value = node.FirstChild.Attributes[_VALUE_ATTRIBUTE].Value;
             stringsel.KeyBoardType = short.Parse(node.FirstChild.Attributes[_KEYBORD_ATTRIBUTE].Value);
@@ -1812,7 +1811,7 @@ namespace PSNv3
 		/// </summary>
 		/// <param name="node"></param>
 		/// <param name="customInf"></param>
-        private void SetCustomSettingInfo(XmlNode node, ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cCustomSetting customInf)
+        private void SetCustomSettingInfo(XmlNode node, ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cCustomSetting customInf)
         {
             if (node.HasChildNodes)
             {
@@ -1825,7 +1824,7 @@ namespace PSNv3
                     {
                         XmlNodeList xnl = node.ChildNodes;
                         customInf.ValueListList.ArraySize = (short)xnl.Count;
-                        KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cControlValueList[] list = new KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cControlValueList[(int)customInf.ValueListList.ArraySize];
+                        DRADEVIO.OpenApiSDKv3.Outer.Struct.cControlValueList[] list = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cControlValueList[(int)customInf.ValueListList.ArraySize];
                         this.SetValueListInfo(node, ref list);
                         customInf.ValueListList.ValueList = list;
                     }
@@ -1834,7 +1833,7 @@ namespace PSNv3
             }
         }
 
-		private void SetValueListInfo( XmlNode node, ref KONICAMINOLTA.OpenApiSDKv3.Outer.Struct.cControlValueList[] list )
+		private void SetValueListInfo( XmlNode node, ref DRADEVIO.OpenApiSDKv3.Outer.Struct.cControlValueList[] list )
 		{
 			if( node.HasChildNodes )
 			{

@@ -14,7 +14,7 @@ using System.IO;
 
 using Microsoft.Win32;
 
-using KONICAJALNEVO.OpenApiSDKv3.Outer.Struct;
+using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 
 namespace PSNv3
 {
@@ -24,6 +24,32 @@ namespace PSNv3
         public static readonly string _PRODUCTNAME = "Print Status Notifier v3";
         public static readonly string _REGPRODUCTNAME = "Print Status Notifier";
         private static string _APPNAME = "TorbeRix";
+
+        // Result codes of the communicators. Login results equal eConnResult, Connect results
+        // equal Wizard.ConnectError, and the device status codes equal DevStatus.
+        public const int CMD_ERR = 0;
+        public const int CMD_SUCCESS = 1;
+        public const int CERR_SUCCESS = 1;
+        public const int CERR_LOGIN = 0;
+        public const int CERR_LOGIN_NOAUTHED = 2;
+        public const int CERR_LOGIN_ALREADY = 3;
+        public const int CERR_LOGIN_NOACCESS = 4;
+        public const int CERR_LOGIN_NOSERVER = 0;
+        public const int CERR_CONNECT_SSLTLS_NOT_SUPPORTED = 10;
+        public const int CERR_CONNECT_NO_USER_AUTH = 10;
+        public const int CERR_CONNECT_LOCK = 12;
+        public const int CERR_CONNECT_PASSWORD = 13;
+        public const int CERR_JOB_ACTIVE = 40;
+        public const int CERR_JOB_END = 41;
+        public const int CERR_JOB_DEV_LOCK = 42;
+        public const int CERR_JOB_RESV = 43;
+        public const int CERR_JOB_EXIST_NON = 44;
+        public const int PSN_STATUS_ON_LINE = (int)DevStatus.Ready;
+        public const int PSN_STATUS_WARMING = (int)DevStatus.Attention;
+        public const int PSN_STATUS_OFF_LINE = (int)DevStatus.Caution;
+        public const int PSN_STATUS_ERROR = (int)DevStatus.Error;
+
+        private delegate void ShowIniDlgDelegate();
 
         public static ResourceManager rm;
         public static Form1 instance = null;
@@ -675,7 +701,7 @@ namespace PSNv3
                 string msg = ex.Message + "\n" + ex.StackTrace;
                 // Any exception that escapes startup or the message loop ends up only in the SDK
                 // log; no dialog is shown.
-                KONICAJALNEVO.OpenApiSDKv3.Inner.CLogWriter.WriteLog(msg);
+                DRADEVIO.OpenApiSDKv3.Inner.CLogWriter.WriteLog(msg);
             }
 		}
         public static string GetInstallLanguage()
@@ -872,7 +898,7 @@ namespace PSNv3
             {
                 // A failure to load log settings is ignored so startup still reaches the device
                 // connection.
-                KONICAJALNEVO.OpenApiSDKv3.Inner.CLogWriter.LoadLogSettings();
+                DRADEVIO.OpenApiSDKv3.Inner.CLogWriter.LoadLogSettings();
             }
             catch (Exception)
             {
@@ -1228,5 +1254,13 @@ namespace PSNv3
         private void button1_Click(object sender, EventArgs e)
         {
         }
+    }
+
+    /// <summary>
+    /// Extended window styles that Form1.CreateParams sets.
+    /// </summary>
+    public enum CreateParameter
+    {
+        WS_EX_TOOLWINDOW = 0x80,
     }
 }

@@ -15,7 +15,7 @@ namespace PSNv3
         private readonly System.Collections.Queue queue = new System.Collections.Queue();
         private readonly object lockObject = new object();
 
-        private JobInfoTable() { }
+        protected JobInfoTable() { }
 
         public static JobInfoTable Instance
         {

@@ -1,17 +1,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using KONICAMINOLTA.OpenApiSDKv3.Outer;
-using KONICAMINOLTA.OpenApiSDKv3.Outer.Struct;
+using DRADEVIO.OpenApiSDKv3.Outer;
+using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 using System.Threading;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Xml;
 using System.IO;
 using System.Reflection;
-using PSNPPLIB;
-using KONICAMINOLTA.OpenApiSDKv3.Inner;
-using KONICAMINOLTA.OpenApiSDKv3.Inner.Data;
+using DRADEVIO.OpenApiSDKv3.Inner;
 using System.Windows.Forms;
 using System.Configuration;
 

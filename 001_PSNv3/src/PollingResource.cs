@@ -1,5 +1,4 @@
-using KONICAJALNEVO.OpenApiSDKv3.Outer.Struct;
-using KONICAJALNEVO.OpenApiSDKv3.Inner.Struct;
+using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 using System.Threading;
 
 

@@ -2,9 +2,8 @@ using System;
 using System.Collections;
 using System.Threading;
 using System.Configuration;
-using KMPSNBDRapper;
 using System.Text;
-using KONICAMINOLTA.OpenApiSDKv3.Outer.Struct;
+using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 using System.Collections.Generic;
 
 namespace PSNv3

@@ -1,5 +1,5 @@
 using System;
-using KONICAMINOLTA.OpenApiSDKv3.Outer.Struct;
+using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 using System.Text;
 using System.Windows.Forms;
 

@@ -4,9 +4,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Configuration;
-using Jalnevo.MFPEntityTools;
 using DRADEVIO.OpenApiSDKv3.Outer.Struct;
-using DRADEVIO.OpenApiSDKv3.Inner.Communicate;
 
 #endregion
 

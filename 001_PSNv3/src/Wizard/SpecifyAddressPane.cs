@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using PSNv3.SNMP;
-using PSNv3.GUIPresenter;
 
 namespace PSNv3.Wizard
 {

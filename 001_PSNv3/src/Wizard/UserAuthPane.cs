@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using PSNv3.Management;
 using DRADEVIO.OpenApiSDKv3.Outer;
 using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 
