@@ -380,7 +380,7 @@ namespace PSNv3
 						}
 					}
 				}
-				pinfo = new IntPtr( pinfo.ToInt32()+ Marshal.SizeOf(typeof(PRINTER_INFO_2)) );
+				pinfo = new IntPtr( pinfo.ToInt64()+ Marshal.SizeOf(typeof(PRINTER_INFO_2)) );
 			}
 
 			return 0;
@@ -452,11 +452,11 @@ namespace PSNv3
                                     }
                                 }
                             }
-                            pDataFile = (IntPtr)((int)pDataFile + len + 1);
+                            pDataFile = (IntPtr)((long)pDataFile + len + 1);
                         }
 					}while ( check.Length != 0 );
 				}
-				pDriverInfo = new IntPtr( pDriverInfo.ToInt32()+ Marshal.SizeOf(typeof(DRIVER_INFO_3)) );
+				pDriverInfo = new IntPtr( pDriverInfo.ToInt64()+ Marshal.SizeOf(typeof(DRIVER_INFO_3)) );
 			}
 		}
 

@@ -115,7 +115,7 @@ namespace PSNv3
 				// marshalled struct size.
 				BDCDEVJOBINFO info = (BDCDEVJOBINFO)Marshal.PtrToStructure(jbinfo, typeof(BDCDEVJOBINFO));
 				list.Add(info);
-				jbinfo = new IntPtr(jbinfo.ToInt32() + Marshal.SizeOf(typeof(BDCDEVJOBINFO)));
+				jbinfo = new IntPtr(jbinfo.ToInt64() + Marshal.SizeOf(typeof(BDCDEVJOBINFO)));
 			}
 		}
 
