@@ -45,7 +45,7 @@ namespace PSNv3
             }
             openApi.Disconnect();
             // No OpenAPI answer: a device that answers SNMP is monitored through SNMP.
-            if (KMPSNBDRapper.GetDevName(devInfo.devAddress) != null)
+            if (KMPSNBDRapper.IsDevceExist(devInfo.devAddress))
             {
                 devInfo.isSupportedOpenAPI = false;
                 devInfo.devComInstance = new SNMPComunicator(devInfo);
