@@ -72,6 +72,11 @@ namespace PSNv3
 			{
 				MessageBox.Show(exp.Message + " Please re-install.");
 			}
+			catch (System.Net.Sockets.SocketException exp)
+			{
+				// The notices' port (PrintStartPort) is taken, by another copy of the program.
+				MessageBox.Show(exp.Message);
+			}
 		}
 
 		private void PrintStartReceiver_PrintStart(PrintStartEventArgs e)

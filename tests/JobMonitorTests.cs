@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using PSNv3;
+using Xunit;
+
+namespace PSNv3.Tests
+{
+    /// <summary>
+    /// A print-start notice followed through JobMonitor and the device's communicator to the
+    /// status notice, in the program as Form1 starts it.
+    /// </summary>
+    public class JobMonitorTests
+    {
+        /// <summary>Form1 with its message loop, and the managers that its Load creates.</summary>
+        private static void StartProgram()
+        {
+            TestEnv.Init();
+            if (Form1.instance == null)
+            {
+                ManualResetEvent ready = new ManualResetEvent(false);
+                Thread ui = new Thread(delegate ()
+                {
+                    IntPtr handle = new Form1().Handle;
+                    ready.Set();
+                    Application.Run();
+                });
+                ui.IsBackground = true;
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.Start();
+                ready.WaitOne();
+            }
+            DevInfoManager.CreateDevInfoManager(Form1.instance);
+            JobMonitor monitor = JobMonitor.Instance;
+        }
+
+        private static void Register(string name, string address, bool openApi)
+        {
+            DevInfo dev = new DevInfo();
+            dev.devName = name;
+            dev.prnName = name + " Printer";
+            dev.devAddress = address;
+            dev.isSupportedOpenAPI = openApi;
+            new DevObjectFactory().Create(dev, openApi);
+            DevInfoManager.Instance.AddRegisterdDevInfo(dev);
+        }
+
+        /// <summary>What the README's printf sends.</summary>
+        private static void SendNotice(string printer, string driverJobID)
+        {
+            UdpClient client = new UdpClient();
+            byte[] notice = Encoding.UTF8.GetBytes(printer + "\t" + driverJobID);
+            client.Send(notice, notice.Length, new IPEndPoint(IPAddress.Loopback, int.Parse(ConfigurationManager.AppSettings["PrintStartPort"])));
+            client.Close();
+        }
+
+        /// <summary>The open notice that shows the device, as its kind and its texts.</summary>
+        private static KeyValuePair<Type, List<string>> WaitForNotice(string devName)
+        {
+            for (int i = 0; i < 150; i++)
+            {
+                KeyValuePair<Type, List<string>> found = (KeyValuePair<Type, List<string>>)Form1.instance.Invoke(
+                    (Func<KeyValuePair<Type, List<string>>>)delegate ()
+                    {
+                        foreach (Form form in Application.OpenForms)
+                        {
+                            List<string> texts = new List<string>();
+                            foreach (Control c in form.Controls)
+                                texts.Add(c.Text);
+                            if (form is JobStatusDlg && texts.Contains(devName))
+                                return new KeyValuePair<Type, List<string>>(form.GetType(), texts);
+                        }
+                        return new KeyValuePair<Type, List<string>>(null, null);
+                    });
+                if (found.Key != null)
+                    return found;
+                Thread.Sleep(200);
+            }
+            throw new TimeoutException("no notice for " + devName);
+        }
+
+        [Fact]
+        public void SnmpJobThatAbortsEndsInAnAbortNotice()
+        {
+            StartProgram();
+            string device = Path.Combine(TestEnv.NewDeviceDir(), "127.0.0.51.txt");
+            File.WriteAllText(device, "ProductName=SNMP 51\nJob=7|20|23|snmp-7|||Quarterly.pdf|1|3\n");
+            Register("JM-SNMP", "127.0.0.51", false);
+
+            SendNotice("JM-SNMP Printer", "snmp-7");
+            File.WriteAllText(device, "ProductName=SNMP 51\nJob=7|20|32|snmp-7|Job Deleted||Quarterly.pdf|1|3\n");
+
+            KeyValuePair<Type, List<string>> notice = WaitForNotice("JM-SNMP");
+            Assert.Equal(typeof(JobStatusDlgAbort), notice.Key);
+            Assert.Contains("Quarterly.pdf", notice.Value);
+            Assert.Contains(Form1.rs.GetString("UserCanceled"), notice.Value);
+        }
+
+        [Fact]
+        public void JobThatNeverAppearsEndsAsATimeout()
+        {
+            StartProgram();
+            File.WriteAllText(Path.Combine(TestEnv.NewDeviceDir(), "127.0.0.52.txt"), "ProductName=SNMP 52\n");
+            string polling = ConfigurationManager.AppSettings["MIBPolling"];
+            string passes = ConfigurationManager.AppSettings["MIBTimeout"];
+            TestEnv.SetAppSetting("MIBPolling", "100");
+            TestEnv.SetAppSetting("MIBTimeout", "2");
+            try
+            {
+                Register("JM-Timeout", "127.0.0.52", false);
+            }
+            finally
+            {
+                TestEnv.SetAppSetting("MIBPolling", polling);
+                TestEnv.SetAppSetting("MIBTimeout", passes);
+            }
+
+            SendNotice("JM-Timeout Printer", "never-1");
+
+            KeyValuePair<Type, List<string>> notice = WaitForNotice("JM-Timeout");
+            Assert.Equal(typeof(JobStatusDlgAbort), notice.Key);
+            Assert.Contains(Form1.rs.GetString("TimeOut", true), notice.Value);
+        }
+    }
+}
