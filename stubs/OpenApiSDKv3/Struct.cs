@@ -634,6 +634,7 @@ namespace DRADEVIO.OpenApiSDKv3.Outer.Struct
 
     public enum eComJobStatus
     {
+        Unidentified = -1,
         ERROR = 0,
         CHECK_JOB = 1,
         Receiving = 2,
@@ -728,6 +729,7 @@ namespace DRADEVIO.OpenApiSDKv3.Outer.Struct
 
     public enum eDevicePrinterStatus
     {
+        Unidentified = -1,
         ATTENTION = 0,
         CAUTION = 1,
         ERROR1 = 2,
@@ -739,6 +741,7 @@ namespace DRADEVIO.OpenApiSDKv3.Outer.Struct
 
     public enum eDeviceScannerStatus
     {
+        Unidentified = -1,
         ATTENTION = 0,
         CAUTION = 1,
         ERROR1 = 2,
