@@ -85,6 +85,30 @@ namespace PSNv3.Tests
             throw new TimeoutException("no notice for " + devName);
         }
 
+        private const string OpenApiDevice = "<Device ModelName=\"Sim 53\" ProductID=\"1.3.6.1.4.1.32473.1.53\" Major=\"3\" Minor=\"0\" Ssl=\"false\" "
+            + "Locked=\"false\" OpenApiUser=\"\" OpenApiPassword=\"\" AuthType=\"None\" TrackType=\"None\" Public=\"true\" SimpleAuthentication=\"Off\" "
+            + "ProductName=\"Sim 53\" MacAddress=\"02:00:00:00:00:53\"><Printer State=\"Ready\" Detail=\"\" /><Scanner State=\"Ready\" Detail=\"\" />{0}</Device>";
+        private const string OpenApiJob = "<Job JobID=\"5301\" DriverJobID=\"oapi-1\" Type=\"Print\" SendMode=\"\" DocName=\"Budget.xlsx\" Copies=\"1\" "
+            + "Pages=\"2\" Tray=\"Tray1\" Destination=\"\" Locked=\"false\" {0} />";
+
+        [Fact]
+        public void OpenApiJobThatCompletesEndsInACompleteNotice()
+        {
+            StartProgram();
+            string device = Path.Combine(TestEnv.NewDeviceDir(), "127.0.0.53.xml");
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs>" + string.Format(OpenApiJob, "Status=\"Printing\" Detail=\"\"") + "</Jobs><History />"));
+            Register("JM-OpenAPI", "127.0.0.53", true);
+
+            SendNotice("JM-OpenAPI Printer", "oapi-1");
+            Thread.Sleep(500);
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs /><History>" + string.Format(OpenApiJob, "Result=\"End\" DeleteCause=\"\"") + "</History>"));
+
+            KeyValuePair<Type, List<string>> notice = WaitForNotice("JM-OpenAPI");
+            Assert.Equal(typeof(JobStatusDlgComplete), notice.Key);
+            Assert.Contains("Budget.xlsx", notice.Value);
+            Assert.Contains(Form1.rs.GetString("PrintComplete"), notice.Value);
+        }
+
         [Fact]
         public void SnmpJobThatAbortsEndsInAnAbortNotice()
         {
