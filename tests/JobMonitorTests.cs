@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -40,7 +41,7 @@ namespace PSNv3.Tests
             JobMonitor monitor = JobMonitor.Instance;
         }
 
-        private static void Register(string name, string address, bool openApi)
+        private static DevInfo Register(string name, string address, bool openApi)
         {
             DevInfo dev = new DevInfo();
             dev.devName = name;
@@ -49,6 +50,7 @@ namespace PSNv3.Tests
             dev.isSupportedOpenAPI = openApi;
             new DevObjectFactory().Create(dev, openApi);
             DevInfoManager.Instance.AddRegisterdDevInfo(dev);
+            return dev;
         }
 
         /// <summary>What the README's printf sends.</summary>
@@ -65,19 +67,19 @@ namespace PSNv3.Tests
         {
             for (int i = 0; i < 150; i++)
             {
-                KeyValuePair<Type, List<string>> found = (KeyValuePair<Type, List<string>>)Form1.instance.Invoke(
-                    (Func<KeyValuePair<Type, List<string>>>)delegate ()
+                IAsyncResult asked = Form1.instance.BeginInvoke((Func<KeyValuePair<Type, List<string>>>)delegate ()
+                {
+                    foreach (Form form in Application.OpenForms)
                     {
-                        foreach (Form form in Application.OpenForms)
-                        {
-                            List<string> texts = new List<string>();
-                            foreach (Control c in form.Controls)
-                                texts.Add(c.Text);
-                            if (form is JobStatusDlg && texts.Contains(devName))
-                                return new KeyValuePair<Type, List<string>>(form.GetType(), texts);
-                        }
-                        return new KeyValuePair<Type, List<string>>(null, null);
-                    });
+                        List<string> texts = form.Controls.Cast<Control>().Select(c => c.Text).ToList();
+                        if (form is JobStatusDlg && texts.Contains(devName))
+                            return new KeyValuePair<Type, List<string>>(form.GetType(), texts);
+                    }
+                    return new KeyValuePair<Type, List<string>>(null, null);
+                });
+                if (!asked.AsyncWaitHandle.WaitOne(10000))
+                    throw new TimeoutException("the UI thread does not answer");
+                KeyValuePair<Type, List<string>> found = (KeyValuePair<Type, List<string>>)Form1.instance.EndInvoke(asked);
                 if (found.Key != null)
                     return found;
                 Thread.Sleep(200);
@@ -107,6 +109,75 @@ namespace PSNv3.Tests
             Assert.Equal(typeof(JobStatusDlgComplete), notice.Key);
             Assert.Contains("Budget.xlsx", notice.Value);
             Assert.Contains(Form1.rs.GetString("PrintComplete"), notice.Value);
+        }
+
+        [Fact]
+        public void DeviceReportedJobIsFollowedWhereMonitorDevJobIsOn()
+        {
+            StartProgram();
+            string device = Path.Combine(TestEnv.NewDeviceDir(), "127.0.0.54.xml");
+            string job = "<Job JobID=\"5401\" DriverJobID=\"\" Type=\"Copy\" SendMode=\"\" DocName=\"\" Copies=\"3\" Pages=\"1\" Tray=\"Tray1\" "
+                + "Destination=\"\" Locked=\"false\" {0} />";
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs>" + string.Format(job, "Status=\"Printing\" Detail=\"\"") + "</Jobs><History />"));
+            DevInfo dev = Register("JM-DevJob", "127.0.0.54", true);
+            dev.monitorDevJob = true;
+
+            dev.devComInstance.SetJobIDReport(true, true);
+            Thread.Sleep(1500);
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs /><History>" + string.Format(job, "Result=\"End\" DeleteCause=\"\"") + "</History>"));
+
+            KeyValuePair<Type, List<string>> notice = WaitForNotice("JM-DevJob");
+            Assert.Equal(typeof(JobStatusDlgComplete), notice.Key);
+            Assert.Contains(Form1.rs.GetString("CopyComplete"), notice.Value);
+        }
+
+        private static void OnUIThread(MethodInvoker action)
+        {
+            Form1.instance.BeginInvoke(action);
+        }
+
+        private static void CloseNotices()
+        {
+            OnUIThread(delegate ()
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    if (form is JobStatusDlg)
+                        form.Close();
+            });
+        }
+
+        [Fact]
+        public void NoticesPageBackAndJobInformationShowsTheLatestAgain()
+        {
+            StartProgram();
+            JobInfo[] jobs = new JobInfo[2];
+            for (int i = 0; i < 2; i++)
+            {
+                jobs[i] = new JobInfo();
+                jobs[i].ID = 90001 + i;
+                jobs[i].DevName = "JM-Page-" + i;
+                jobs[i].DevAddress = "127.0.0.6" + i;
+                jobs[i].JobStatus = i == 0 ? eJobStatus.Complete : eJobStatus.Abort;
+                jobs[i].MessageID = i == 0 ? "PrintComplete" : "UserCanceled";
+                JobInfoTable.Instance.put(jobs[i]);
+                WaitForNotice(jobs[i].DevName);
+            }
+            int pages = JobStatusDlgController.Instance.PageCount;
+            Assert.Contains(pages + " / " + pages, WaitForNotice("JM-Page-1").Value);
+
+            OnUIThread(delegate () { JobStatusDlgController.Instance.ShowPageBack(); });
+            KeyValuePair<Type, List<string>> back = WaitForNotice("JM-Page-0");
+            Assert.Equal(typeof(JobStatusDlgComplete), back.Key);
+            Assert.Contains((pages - 1) + " / " + pages, back.Value);
+
+            // Job Information, twice: each showing clears Viewing, or the next would wait for ever
+            for (int i = 0; i < 2; i++)
+            {
+                CloseNotices();
+                OnUIThread(delegate () { JobStatusDlgController.Instance.ShowJobStatusDlg(); });
+                Assert.Equal(typeof(JobStatusDlgAbort), WaitForNotice("JM-Page-1").Key);
+            }
+            CloseNotices();
         }
 
         [Fact]
