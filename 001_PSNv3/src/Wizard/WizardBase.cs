@@ -176,22 +176,33 @@ namespace PSNv3.Wizard
             controller.SetLocation(this.Location.X, this.Location.Y);
         }
 
+        /// <summary>
+        /// Like the panes' own handlers: a pane marked complete ends the wizard, and closing (not
+        /// hiding) ends the modal loop and raises Closing.
+        /// </summary>
         protected virtual void btn_Next_Click(object sender, EventArgs e)
         {
-            controller.bType = eButtunType.Next;
-            this.Hide();
+            if (complete)
+            {
+                controller.bType = eButtunType.Complete;
+            }
+            else
+            {
+                controller.bType = eButtunType.Next;
+            }
+            this.Close();
         }
 
         protected virtual void btn_Back_Click(object sender, EventArgs e)
         {
             controller.bType = eButtunType.Back;
-            this.Hide();
+            this.Close();
         }
 
         protected virtual void btn_Cancel_Click(object sender, EventArgs e)
         {
             controller.bType = eButtunType.Cancel;
-            this.Hide();
+            this.Close();
         }
     }
 }
