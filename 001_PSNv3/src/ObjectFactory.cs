@@ -44,8 +44,8 @@ namespace PSNv3
                 return result;
             }
             openApi.Disconnect();
-            // No OpenAPI answer: a device that answers SNMP is monitored through SNMP.
-            if (KMPSNBDRapper.GetDevName(devInfo.devAddress) != null)
+            // No OpenAPI answer: a device that answers SNMP (it has a name) is monitored through SNMP.
+            if (!string.IsNullOrEmpty(KMPSNBDRapper.GetDevName(devInfo.devAddress)))
             {
                 devInfo.isSupportedOpenAPI = false;
                 devInfo.devComInstance = new SNMPComunicator(devInfo);

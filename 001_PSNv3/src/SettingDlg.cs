@@ -88,10 +88,10 @@ namespace PSNv3
             // 
             // panel_Dev
             // 
-            this.c_DevName.Width = 120;
-            this.c_Address.Width = 100;
-            this.c_Model.Width = 120;
-            this.c_Type.Width = 70;
+            this.c_DevName.Width = 115;
+            this.c_Address.Width = 95;
+            this.c_Model.Width = 110;
+            this.c_Type.Width = 80;
             this.lv_DevList.Columns.AddRange(new ColumnHeader[] { this.c_DevName, this.c_Address, this.c_Model, this.c_Type });
             this.lv_DevList.FullRowSelect = true;
             this.lv_DevList.HideSelection = false;
