@@ -207,6 +207,7 @@ namespace PSNv3
                 {
                     this.BeginInvoke(new ShowIniDlgDelegate(ShowIniDlg));
                 }
+                System.IO.File.Create(ExplainFilePath).Close();
             }
         }
 
