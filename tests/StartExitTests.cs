@@ -46,7 +46,9 @@ namespace PSNv3.Tests
         [Fact]
         public void ExitSavesSettingsDevicesAndJobs()
         {
-            Form1 form = Start(Device("Plain", "127.0.0.11"));
+            DevInfo snmp = Device("Snmp", "127.0.0.21");
+            snmp.isSupportedOpenAPI = false;
+            Form1 form = Start(snmp);
             Until(() => Started(form));
             string[] files = { "TorbeRixCONFIG.xml", "TorbeRixDEV.xml", "TorbeRixH.xml" };
             DateTime old = new DateTime(2000, 1, 1);
@@ -59,7 +61,7 @@ namespace PSNv3.Tests
                 Assert.True(form.IsDisposed);
                 foreach (string file in files)
                     Assert.True(File.GetLastWriteTimeUtc(Path.Combine(TestEnv.ProgramDir, file)) > old, file);
-                Assert.Contains("DevName=\"Plain\"", File.ReadAllText(Path.Combine(TestEnv.ProgramDir, files[1])));
+                Assert.Contains("DevName=\"Snmp\"", File.ReadAllText(Path.Combine(TestEnv.ProgramDir, files[1])));
             }
             finally
             {
@@ -79,7 +81,8 @@ namespace PSNv3.Tests
             devices.Clear();
             foreach (DevInfo dev in registered)
             {
-                File.Copy(Path.Combine(TestEnv.ProgramDir, "devices", dev.devAddress + ".xml"), Path.Combine(dir, dev.devAddress + ".xml"));
+                string file = dev.devAddress + (dev.isSupportedOpenAPI ? ".xml" : ".txt");
+                File.Copy(Path.Combine(TestEnv.ProgramDir, "devices", file), Path.Combine(dir, file));
                 DevInfoManager.Instance.AddRegisterdDevInfo(dev);
             }
             DevInfoManager.Instance.SetDataToXML();

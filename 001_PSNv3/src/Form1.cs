@@ -243,6 +243,10 @@ namespace PSNv3
                 {
                     components.Dispose();
 				}
+                // Mono's NotifyIcon does not join the container it is given, so it is disposed
+                // here; left to its finalizer, it would remove the tray icon after the display
+                // is gone.
+                notifyIcon1.Dispose();
 			}
 			base.Dispose( disposing );
 		}
