@@ -585,7 +585,7 @@ namespace DRADEVIO.OpenApiSDKv3.Outer.Struct
         None = 0,
         Off = 0,
         LOCAL = 1,
-        LOCALA = 1,
+        LOCALA = 3,
         SERVER = 2,
         ACCOUNT = 3,
         Account = 3,
