@@ -19,16 +19,22 @@ namespace PSNv3.Tests
     /// </summary>
     public class JobMonitorTests
     {
-        /// <summary>Form1 with its message loop, and the managers that its Load creates.</summary>
+        private static Form1 program;
+
+        /// <summary>
+        /// A Form1 of these tests with its message loop (other tests' Form1 may have ended), and
+        /// the managers that its Load creates.
+        /// </summary>
         private static void StartProgram()
         {
             TestEnv.Init();
-            if (Form1.instance == null)
+            if (program == null || program.IsDisposed || Form1.instance != program)
             {
                 ManualResetEvent ready = new ManualResetEvent(false);
                 Thread ui = new Thread(delegate ()
                 {
-                    IntPtr handle = new Form1().Handle;
+                    program = new Form1();
+                    IntPtr handle = program.Handle;
                     ready.Set();
                     Application.Run();
                 });
