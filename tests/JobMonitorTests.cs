@@ -17,37 +17,42 @@ namespace PSNv3.Tests
     /// A print-start notice followed through JobMonitor and the device's communicator to the
     /// status notice, in the program as Form1 starts it.
     /// </summary>
-    public class JobMonitorTests
+    public class JobMonitorTests : IDisposable
     {
-        private static Form1 program;
+        private Form1 program;
+        private List<string> registered = new List<string>();
 
         /// <summary>
-        /// A Form1 of these tests with its message loop (other tests' Form1 may have ended), and
-        /// the managers that its Load creates.
+        /// Form1, on this thread, which pumps its messages while it waits (as other tests do: a
+        /// second message loop would take the X events of their windows), and the managers that
+        /// its Load creates.
         /// </summary>
-        private static void StartProgram()
+        private void StartProgram()
         {
             TestEnv.Init();
-            if (program == null || program.IsDisposed || Form1.instance != program)
-            {
-                ManualResetEvent ready = new ManualResetEvent(false);
-                Thread ui = new Thread(delegate ()
-                {
-                    program = new Form1();
-                    IntPtr handle = program.Handle;
-                    ready.Set();
-                    Application.Run();
-                });
-                ui.IsBackground = true;
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
-                ready.WaitOne();
-            }
-            DevInfoManager.CreateDevInfoManager(Form1.instance);
+            program = new Form1();
+            IntPtr handle = program.Handle;
+            DevInfoManager.CreateDevInfoManager(program);
             JobMonitor monitor = JobMonitor.Instance;
         }
 
-        private static DevInfo Register(string name, string address, bool openApi)
+        /// <summary>Unregisters the devices, which later tests would save, and ends Form1.</summary>
+        public void Dispose()
+        {
+            foreach (string name in registered)
+                DevInfoManager.Instance.RemoveRegisterdDevInfo(name);
+            CloseNotices();
+            program.Dispose();
+        }
+
+        private static void CloseNotices()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                if (form is JobStatusDlg)
+                    form.Close();
+        }
+
+        private DevInfo Register(string name, string address, bool openApi)
         {
             DevInfo dev = new DevInfo();
             dev.devName = name;
@@ -56,6 +61,7 @@ namespace PSNv3.Tests
             dev.isSupportedOpenAPI = openApi;
             new DevObjectFactory().Create(dev, openApi);
             DevInfoManager.Instance.AddRegisterdDevInfo(dev);
+            registered.Add(name);
             return dev;
         }
 
@@ -71,47 +77,42 @@ namespace PSNv3.Tests
         /// <summary>The open notice that shows the device, as its kind and its texts.</summary>
         private static KeyValuePair<Type, List<string>> WaitForNotice(string devName)
         {
-            for (int i = 0; i < 150; i++)
+            for (int i = 0; i < 300; i++)
             {
-                IAsyncResult asked = Form1.instance.BeginInvoke((Func<KeyValuePair<Type, List<string>>>)delegate ()
+                Application.DoEvents();
+                foreach (Form form in Application.OpenForms)
                 {
-                    foreach (Form form in Application.OpenForms)
-                    {
-                        List<string> texts = form.Controls.Cast<Control>().Select(c => c.Text).ToList();
-                        if (form is JobStatusDlg && texts.Contains(devName))
-                            return new KeyValuePair<Type, List<string>>(form.GetType(), texts);
-                    }
-                    return new KeyValuePair<Type, List<string>>(null, null);
-                });
-                if (!asked.AsyncWaitHandle.WaitOne(10000))
-                    throw new TimeoutException("the UI thread does not answer");
-                KeyValuePair<Type, List<string>> found = (KeyValuePair<Type, List<string>>)Form1.instance.EndInvoke(asked);
-                if (found.Key != null)
-                    return found;
-                Thread.Sleep(200);
+                    List<string> texts = form.Controls.Cast<Control>().Select(c => c.Text).ToList();
+                    if (form is JobStatusDlg && texts.Contains(devName))
+                        return new KeyValuePair<Type, List<string>>(form.GetType(), texts);
+                }
+                Thread.Sleep(100);
             }
             throw new TimeoutException("no notice for " + devName);
         }
 
-        private const string OpenApiDevice = "<Device ModelName=\"Sim 53\" ProductID=\"1.3.6.1.4.1.32473.1.53\" Major=\"3\" Minor=\"0\" Ssl=\"false\" "
+        private const string OpenApiDevice = "<Device ModelName=\"Sim 53\" ProductID=\"{1}\" Major=\"3\" Minor=\"0\" Ssl=\"false\" "
             + "Locked=\"false\" OpenApiUser=\"\" OpenApiPassword=\"\" AuthType=\"None\" TrackType=\"None\" Public=\"true\" SimpleAuthentication=\"Off\" "
             + "ProductName=\"Sim 53\" MacAddress=\"02:00:00:00:00:53\"><Printer State=\"Ready\" Detail=\"\" /><Scanner State=\"Ready\" Detail=\"\" />{0}</Device>";
         private const string OpenApiJob = "<Job JobID=\"5301\" DriverJobID=\"oapi-1\" Type=\"Print\" SendMode=\"\" DocName=\"Budget.xlsx\" Copies=\"1\" "
             + "Pages=\"2\" Tray=\"Tray1\" Destination=\"\" Locked=\"false\" {0} />";
 
-        [Fact]
-        public void OpenApiJobThatCompletesEndsInACompleteNotice()
+        /// <summary>Traced by events, or polled for a device that KMPSNPPDEV.xml lists.</summary>
+        [Theory]
+        [InlineData("1.3.6.1.4.1.32473.1.53")]
+        [InlineData("1.3.6.1.4.1.32473.2.1")]
+        public void OpenApiJobThatCompletesEndsInACompleteNotice(string productID)
         {
             StartProgram();
             string device = Path.Combine(TestEnv.NewDeviceDir(), "127.0.0.53.xml");
-            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs>" + string.Format(OpenApiJob, "Status=\"Printing\" Detail=\"\"") + "</Jobs><History />"));
-            Register("JM-OpenAPI", "127.0.0.53", true);
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs>" + string.Format(OpenApiJob, "Status=\"Printing\" Detail=\"\"") + "</Jobs><History />", productID));
+            Register("JM-" + productID, "127.0.0.53", true);
 
-            SendNotice("JM-OpenAPI Printer", "oapi-1");
+            SendNotice("JM-" + productID + " Printer", "oapi-1");
             Thread.Sleep(500);
-            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs /><History>" + string.Format(OpenApiJob, "Result=\"End\" DeleteCause=\"\"") + "</History>"));
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs /><History>" + string.Format(OpenApiJob, "Result=\"End\" DeleteCause=\"\"") + "</History>", productID));
 
-            KeyValuePair<Type, List<string>> notice = WaitForNotice("JM-OpenAPI");
+            KeyValuePair<Type, List<string>> notice = WaitForNotice("JM-" + productID);
             Assert.Equal(typeof(JobStatusDlgComplete), notice.Key);
             Assert.Contains("Budget.xlsx", notice.Value);
             Assert.Contains(Form1.rs.GetString("PrintComplete"), notice.Value);
@@ -124,32 +125,18 @@ namespace PSNv3.Tests
             string device = Path.Combine(TestEnv.NewDeviceDir(), "127.0.0.54.xml");
             string job = "<Job JobID=\"5401\" DriverJobID=\"\" Type=\"Copy\" SendMode=\"\" DocName=\"\" Copies=\"3\" Pages=\"1\" Tray=\"Tray1\" "
                 + "Destination=\"\" Locked=\"false\" {0} />";
-            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs>" + string.Format(job, "Status=\"Printing\" Detail=\"\"") + "</Jobs><History />"));
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs>" + string.Format(job, "Status=\"Printing\" Detail=\"\"") + "</Jobs><History />", "1.3.6.1.4.1.32473.1.54"));
             DevInfo dev = Register("JM-DevJob", "127.0.0.54", true);
             dev.monitorDevJob = true;
 
             dev.devComInstance.SetJobIDReport(true, true);
             Thread.Sleep(1500);
-            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs /><History>" + string.Format(job, "Result=\"End\" DeleteCause=\"\"") + "</History>"));
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs /><History>" + string.Format(job, "Result=\"End\" DeleteCause=\"\"") + "</History>", "1.3.6.1.4.1.32473.1.54"));
 
             KeyValuePair<Type, List<string>> notice = WaitForNotice("JM-DevJob");
             Assert.Equal(typeof(JobStatusDlgComplete), notice.Key);
             Assert.Contains(Form1.rs.GetString("CopyComplete"), notice.Value);
-        }
-
-        private static void OnUIThread(MethodInvoker action)
-        {
-            Form1.instance.BeginInvoke(action);
-        }
-
-        private static void CloseNotices()
-        {
-            OnUIThread(delegate ()
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    if (form is JobStatusDlg)
-                        form.Close();
-            });
+            dev.devComInstance.SetJobIDReport(false, false);
         }
 
         [Fact]
@@ -171,19 +158,16 @@ namespace PSNv3.Tests
             int pages = JobStatusDlgController.Instance.PageCount;
             Assert.Contains(pages + " / " + pages, WaitForNotice("JM-Page-1").Value);
 
-            OnUIThread(delegate () { JobStatusDlgController.Instance.ShowPageBack(); });
+            JobStatusDlgController.Instance.ShowPageBack();
             KeyValuePair<Type, List<string>> back = WaitForNotice("JM-Page-0");
             Assert.Equal(typeof(JobStatusDlgComplete), back.Key);
             Assert.Contains((pages - 1) + " / " + pages, back.Value);
 
-            // Job Information, twice: each showing clears Viewing, or the next would wait for ever
-            for (int i = 0; i < 2; i++)
-            {
-                CloseNotices();
-                OnUIThread(delegate () { JobStatusDlgController.Instance.ShowJobStatusDlg(); });
-                Assert.Equal(typeof(JobStatusDlgAbort), WaitForNotice("JM-Page-1").Key);
-            }
+            // Job Information: showing clears Viewing, or the next click would wait for ever
             CloseNotices();
+            JobStatusDlgController.Instance.ShowJobStatusDlg();
+            Assert.Equal(typeof(JobStatusDlgAbort), WaitForNotice("JM-Page-1").Key);
+            Assert.False(JobStatusDlgController.Viewing);
         }
 
         [Fact]
