@@ -26,15 +26,20 @@ namespace PSNv3.Tests
             string dir = TestEnv.NewDeviceDir();
             File.WriteAllText(Path.Combine(dir, "127.0.0.51.txt"), "PrinterStatus=9\nScannerStatus=9\n");
             File.WriteAllText(Path.Combine(dir, "127.0.0.52.txt"), "PrinterStatus=4\nScannerStatus=9\n");
+            string sample = File.ReadAllText(Path.Combine(TestEnv.ProgramDir, "devices", "127.0.0.11.xml"));
+            File.WriteAllText(Path.Combine(dir, "127.0.0.53.xml"), sample);
+            File.WriteAllText(Path.Combine(dir, "127.0.0.54.xml"), sample.Replace("<Printer State=\"Ready\"", "<Printer State=\"Error1\""));
             string devFile = Path.Combine(TestEnv.ProgramDir, "TorbeRixDEV.xml");
             if (!File.Exists(devFile))
             {
                 File.WriteAllText(devFile, "<DeviceList />");
             }
             DevInfoManager.CreateDevInfoManager(new Form1());
-            string[] names = { "DS SNMP Ready", "DS SNMP Error" };
+            string[] names = { "DS SNMP Ready", "DS SNMP Error", "DS OpenAPI Ready", "DS OpenAPI Error" };
             Register(names[0], "127.0.0.51", false);
             Register(names[1], "127.0.0.52", false);
+            Register(names[2], "127.0.0.53", true);
+            Register(names[3], "127.0.0.54", true);
             DevStatusDlg dlg = new DevStatusDlg();
             try
             {
@@ -48,6 +53,8 @@ namespace PSNv3.Tests
                 }
                 Assert.Equal(Form1.rs.GetString("ID_DevStatus_Ready"), Status(list, names[0]));
                 Assert.Equal(Form1.rs.GetString("ID_DevStatus_Error"), Status(list, names[1]));
+                Assert.Equal(Form1.rs.GetString("ID_DevStatus_Ready"), Status(list, names[2]));
+                Assert.Equal(Form1.rs.GetString("ID_DevStatus_Error"), Status(list, names[3]));
             }
             finally
             {
