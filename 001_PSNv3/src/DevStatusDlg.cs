@@ -618,7 +618,16 @@ namespace PSNv3
 	  if (devStatus.devName == items[i].Text)
 	  {
 	    devAddress = "http://" + devStatus.devAddress;
-	    Process.Start(devAddress);
+	    // As in Form1.LaunchPSWC, an error from starting the browser shows in a message box
+	    // instead of ending the program.
+	    try
+	    {
+	      Process.Start(devAddress);
+	    }
+	    catch (Exception ex)
+	    {
+	      MessageBox.Show(ex.Message);
+	    }
 	  }
 	}
       }
