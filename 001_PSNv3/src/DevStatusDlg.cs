@@ -619,7 +619,8 @@ namespace PSNv3
 	  {
 	    devAddress = "http://" + devStatus.devAddress;
 	    // As in Form1.LaunchPSWC, an error from starting the browser shows in a message box
-	    // instead of ending the program.
+	    // instead of ending the program. The poll may rebuild the list while the box is open,
+	    // so the selection is not read again after it.
 	    try
 	    {
 	      Process.Start(devAddress);
@@ -627,6 +628,7 @@ namespace PSNv3
 	    catch (Exception ex)
 	    {
 	      MessageBox.Show(ex.Message);
+	      return;
 	    }
 	  }
 	}
