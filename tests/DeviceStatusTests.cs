@@ -35,6 +35,8 @@ namespace PSNv3.Tests
                 File.WriteAllText(devFile, "<DeviceList />");
             }
             DevInfoManager.CreateDevInfoManager(new Form1());
+            // the dialog lists every registered device: these alone
+            DevInfoManager.Instance.GetRegDevInfoList().Clear();
             string[] names = { "DS SNMP Ready", "DS SNMP Error", "DS OpenAPI Ready", "DS OpenAPI Error" };
             Register(names[0], "127.0.0.51", false);
             Register(names[1], "127.0.0.52", false);
