@@ -290,6 +290,7 @@ namespace PSNv3.CustomControl
             // control is first loaded.
             controlId = controlValue.Id;
             label1.Text = controlValue.CustomName + ":";
+            SetDeviceValueToControl();
 
 
             // Restores this id's saved custom value from the device only when the caller asked for

@@ -150,6 +150,10 @@ namespace PSNv3.Wizard
         case WizardPaneType.OpenApiLoginPane:
           ret = WizardPaneType.ConnectPane;
           break;
+        //認証サーバー認証パネルから接続パネル
+        case WizardPaneType.MiddleServerAuth:
+          ret = WizardPaneType.ConnectPane;
+          break;
         //コネクトステータスを見て次の画面へ
         case WizardPaneType.ConnectPane:
           // Unhandled statuses, including Connected, fall back to the printer selection pane.
