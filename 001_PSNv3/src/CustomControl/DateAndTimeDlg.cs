@@ -160,7 +160,7 @@ namespace PSNv3.CustomControl
             this.MinimizeBox = false;
             this.Name = "DateAndTimeDlg";
             this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = Form1._PRODUCTNAME;
             this.Load += new System.EventHandler(this.DateAndTimeDlg_Load);
             this.ResumeLayout(false);
