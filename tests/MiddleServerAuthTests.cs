@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 using PSNv3;
@@ -9,62 +10,22 @@ using Xunit;
 namespace PSNv3.Tests
 {
     /// <summary>
-    /// Issue 6: the middle-server screen becomes controls in UserAuth_MiddleServerDlg, and its OK
-    /// hands the values entered to devInfo.customSetting.
+    /// The middle-server screen of the sample device becomes controls in UserAuth_MiddleServerDlg,
+    /// and its OK hands the values entered to devInfo.customSetting, which the login sends.
     /// </summary>
     public class MiddleServerAuthTests
     {
-        static cMiddleServerControl Element(short type, short usage, short edit, string id)
+        /// <summary>The sample middle-server device, connected through the program's communicator.</summary>
+        static DevInfo ConnectedDevice()
         {
-            cMiddleServerControl c = new cMiddleServerControl();
-            c.Type = type;
-            c.UsageType = usage;
-            c.EditType = edit;
-            c.Id = id;
-            c.CustomName = id;
-            return c;
-        }
-
-        /// <summary>User (must), PIN (hidden), room (1-99), site (a list), a custom value only, and a
-        /// date that the device fills.</summary>
-        static DevInfo ScreenDevice()
-        {
-            short value = (short)eMiddleServerElementUsageType.kMiddleServerElementUsageValue;
-            short must = (short)eMiddleServerElementEditType.kMiddleServerEditTypeMust;
-            short rw = (short)eMiddleServerElementEditType.kMiddleServerEditTypeRW;
-            cMiddleServerControl[] list = new cMiddleServerControl[6];
-            list[0] = Element((short)eMiddleServerElementType.kMiddleServerElementString, value, must, "user");
-            list[1] = Element((short)eMiddleServerElementType.kMiddleServerElementString, value, rw, "pin");
-            list[1].StringControl.DisplayType = (short)eMiddleServerElementDisplayType.kMiddleServerDisplayTypeHidden;
-            list[1].StringControl.Max = 8;
-            list[2] = Element((short)eMiddleServerElementType.kMiddleServerElementNumeric, value, rw, "room");
-            list[2].NumericControl.Min = 1;
-            list[2].NumericControl.Max = 99;
-            list[2].NumericControl.Value = 5;
-            list[3] = Element((short)eMiddleServerElementType.kMiddleServerElementStaticSelection, value, rw, "site");
-            list[3].StaticSelectionControl.Value = "b";
-            list[3].StaticSelectionControl.SelectionList.ArraySize = 2;
-            list[3].StaticSelectionControl.SelectionList.Selection = new cStaticSelectionData[2];
-            list[3].StaticSelectionControl.SelectionList.Selection[0].Id = "a";
-            list[3].StaticSelectionControl.SelectionList.Selection[0].Name = "Site A";
-            list[3].StaticSelectionControl.SelectionList.Selection[1].Id = "b";
-            list[3].StaticSelectionControl.SelectionList.Selection[1].Name = "Site B";
-            list[4] = Element((short)eMiddleServerElementType.kMiddleServerElementText,
-                (short)eMiddleServerElementUsageType.kMiddleServerElementCustomValue, rw, "app");
-            list[4].TextControl.Value = "psn";
-            list[5] = Element((short)eMiddleServerElementType.kMiddleServerElementDateAndTime, value, rw, "until");
-            list[5].DateAndTimeControl.DisplayType = (short)eMiddleServerElementDisplayType.kMiddleServerDisplayTypeDate_and_Time;
-            list[5].DateAndTimeControl.Value.Year = 2024;
-            list[5].DateAndTimeControl.Value.Month = 5;
-            list[5].DateAndTimeControl.Value.Day = 6;
-            list[5].DateAndTimeControl.Value.Hour = 7;
-            list[5].DateAndTimeControl.Value.Minute = 8;
-
+            string dir = TestEnv.NewDeviceDir();
+            File.Copy(Path.Combine(TestEnv.ProgramDir, "devices", "127.0.0.13.xml"), Path.Combine(dir, "127.0.0.13.xml"));
             DevInfo dev = new DevInfo();
             dev.devName = "MS-Dev";
-            dev.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Id = "login-screen";
-            dev.MiddleServerInfo.GetMiddleServerInf.MiddleServerList.ArraySize = 6;
-            dev.MiddleServerInfo.GetMiddleServerInf.MiddleServerList.MiddleServerControl = list;
+            dev.devAddress = "127.0.0.13";
+            dev.devComInstance = new OpenAPIComunicator(dev);
+            Assert.Equal(0, dev.devComInstance.Connect());
+            Assert.True(dev.EnableMidleServer);
             return dev;
         }
 
@@ -133,57 +94,79 @@ namespace PSNv3.Tests
         }
 
         [Fact]
-        public void ScreenBecomesOneControlPerValueElementAndOkReturnsTheValuesWithTheirIds()
+        public void ScreenBecomesOneControlPerValueElementAndOkLogsInWithTheValuesEntered()
         {
-            TestEnv.Init();
-            DevInfo dev = ScreenDevice();
+            DevInfo dev = ConnectedDevice();
+            Assert.NotEqual(Form1.CERR_SUCCESS, dev.devComInstance.Login());
             using (UserAuth_MiddleServerDlg dlg = new UserAuth_MiddleServerDlg(dev))
             {
                 List<ControlBase> controls = ShownControls(dlg);
-                Assert.Equal(5, controls.Count);
-                Assert.Equal(new[] { "user", "pin", "room", "site", "until" }, controls.ConvertAll(c => c.ControlId).ToArray());
+                Assert.Equal(new[] { "user", "password", "project", "color", "copies", "note", "until" },
+                    controls.ConvertAll(c => c.ControlId).ToArray());
 
-                Type(controls[0], "alice");
-                Type(controls[1], "1234");
-                Type(controls[2], "42");
+                Type(controls[0], "dave");
+                Type(controls[1], "dave1");
+                Type(controls[4], "3");
                 Assert.Equal(0, PressOk(dlg));
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);
             }
 
-            Assert.Equal("login-screen", dev.customSetting.Id);
+            Assert.Equal("login", dev.customSetting.Id);
             Dictionary<string, string> values = Values(dev.customSetting);
-            Assert.Equal("alice", values["user"]);
-            Assert.Equal("1234", values["pin"]);
-            Assert.Equal("42", values["room"]);
-            Assert.Equal("b", values["site"]);
-            Assert.Equal("psn", values["app"]);
-            Assert.Equal("2024,5,6,7,8,,", values["until"]);
+            Assert.Equal("dave", values["user"]);
+            Assert.Equal("dave1", values["password"]);
+            Assert.Equal("p1", values["project"]);
+            Assert.Equal("false", values["color"]);
+            Assert.Equal("3", values["copies"]);
+            Assert.Equal(DateTime.Now.ToString("yyyy,M,d") + ",,,,", values["until"]);
+            Assert.Equal(Form1.CERR_SUCCESS, dev.devComInstance.Login());
 
-            // Shown again (after a failed login), the dialog offers the values entered before.
-            using (UserAuth_MiddleServerDlg dlg = new UserAuth_MiddleServerDlg(dev))
+            // Saved and loaded again, the values are offered the next time the dialog shows.
+            string devFile = Path.Combine(TestEnv.ProgramDir, "TorbeRixDEV.xml");
+            if (!File.Exists(devFile))
             {
-                List<ControlBase> controls = ShownControls(dlg);
-                Assert.Equal("alice", controls[0].GetControlValueList().Value[0]);
+                File.WriteAllText(devFile, "<DeviceList />");
+            }
+            DevInfoManager.CreateDevInfoManager(new Form1());
+            DevInfoManager manager = DevInfoManager.Instance;
+            dev.permitSaveAuthInfo = true;
+            manager.AddRegisterdDevInfo(dev);
+            try
+            {
+                manager.SetDataToXML();
+                manager.LoadXMLData();
+                DevInfo loaded = manager.GetRegDevInfoFromDevName("MS-Dev");
+                Assert.NotSame(dev, loaded);
+                Assert.Equal(values, Values(loaded.customSetting));
+                using (UserAuth_MiddleServerDlg dlg = new UserAuth_MiddleServerDlg(loaded))
+                {
+                    List<ControlBase> controls = ShownControls(dlg);
+                    Assert.Equal("dave", controls[0].GetControlValueList().Value[0]);
+                }
+            }
+            finally
+            {
+                manager.GetRegDevInfoList().Remove("MS-Dev");
+                manager.SetDataToXML();
             }
         }
 
         [Fact]
         public void EmptyMustEnterOrOutOfRangeValueStopsOk()
         {
-            TestEnv.Init();
-            DevInfo dev = ScreenDevice();
+            DevInfo dev = ConnectedDevice();
             using (UserAuth_MiddleServerDlg dlg = new UserAuth_MiddleServerDlg(dev))
             {
                 List<ControlBase> controls = ShownControls(dlg);
                 Assert.Equal(1, PressOk(dlg));
                 Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
 
-                Type(controls[0], "alice");
-                Type(controls[2], "100");
+                Type(controls[0], "dave");
+                Type(controls[4], "100");
                 Assert.Equal(1, PressOk(dlg));
                 Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
-                Type(controls[1], "123456789");
-                Type(controls[2], "99");
+                Type(controls[1], new string('x', 33));
+                Type(controls[4], "99");
                 Assert.Equal(1, PressOk(dlg));
                 Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
             }
