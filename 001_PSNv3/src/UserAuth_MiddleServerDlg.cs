@@ -101,7 +101,7 @@ namespace PSNv3
             this.btn_OK.Name = "btn_OK";
             this.btn_OK.Size = new System.Drawing.Size(80, 24);
             this.btn_OK.TabIndex = 100;
-            this.btn_OK.Text = "OK";
+            this.btn_OK.Text = Form1.rs.GetString("ID_OK");
             this.btn_OK.Click += new System.EventHandler(this.btn_OK_Click);
             // 
             // btn_Cancel
@@ -111,7 +111,7 @@ namespace PSNv3
             this.btn_Cancel.Name = "btn_Cancel";
             this.btn_Cancel.Size = new System.Drawing.Size(80, 24);
             this.btn_Cancel.TabIndex = 101;
-            this.btn_Cancel.Text = "Cancel";
+            this.btn_Cancel.Text = Form1.rs.GetString("ID_Cancel");
             // 
             // UserAuth_MiddleServerDlg
             // 

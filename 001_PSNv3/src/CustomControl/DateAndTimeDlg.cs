@@ -73,7 +73,7 @@ namespace PSNv3.CustomControl
             this.lab_Date.Location = new System.Drawing.Point(12, 18);
             this.lab_Date.Name = "lab_Date";
             this.lab_Date.Size = new System.Drawing.Size(90, 16);
-            this.lab_Date.Text = "Date:";
+            this.lab_Date.Text = Form1.rs.GetString("ID_MS_Date");
             // 
             // dtp_Date
             // 
@@ -88,7 +88,7 @@ namespace PSNv3.CustomControl
             this.lab_Time.Location = new System.Drawing.Point(12, 50);
             this.lab_Time.Name = "lab_Time";
             this.lab_Time.Size = new System.Drawing.Size(90, 16);
-            this.lab_Time.Text = "Time:";
+            this.lab_Time.Text = Form1.rs.GetString("ID_MS_Time");
             // 
             // dtp_Time
             // 
@@ -104,7 +104,7 @@ namespace PSNv3.CustomControl
             this.lab_TimeZone.Location = new System.Drawing.Point(12, 82);
             this.lab_TimeZone.Name = "lab_TimeZone";
             this.lab_TimeZone.Size = new System.Drawing.Size(90, 16);
-            this.lab_TimeZone.Text = "Time zone:";
+            this.lab_TimeZone.Text = Form1.rs.GetString("ID_MS_TimeZone");
             // 
             // combo_TzHour
             // 
@@ -129,7 +129,7 @@ namespace PSNv3.CustomControl
             this.btn_OK.Name = "btn_OK";
             this.btn_OK.Size = new System.Drawing.Size(80, 24);
             this.btn_OK.TabIndex = 4;
-            this.btn_OK.Text = "OK";
+            this.btn_OK.Text = Form1.rs.GetString("ID_OK");
             this.btn_OK.Click += new System.EventHandler(this.btn_OK_Click);
             // 
             // btn_Cancel
@@ -139,7 +139,7 @@ namespace PSNv3.CustomControl
             this.btn_Cancel.Name = "btn_Cancel";
             this.btn_Cancel.Size = new System.Drawing.Size(80, 24);
             this.btn_Cancel.TabIndex = 5;
-            this.btn_Cancel.Text = "Cancel";
+            this.btn_Cancel.Text = Form1.rs.GetString("ID_Cancel");
             // 
             // DateAndTimeDlg
             // 
