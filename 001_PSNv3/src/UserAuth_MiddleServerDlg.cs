@@ -42,8 +42,10 @@ namespace PSNv3
             lab_Title.Text = devInfo.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Authentication.Title;
             lab_Message.Text = devInfo.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Message;
 
-            // 保存された値があれば、各コントロールがLoad時にそれを表示する
-            createControl = new CreateControl(this, devInfo, devInfo.customSetting.ValueListList.ValueList != null);
+            // 値の保存が許可されていれば、各コントロールがLoad時に保存された値を表示する
+            // (許可がなければ値は空で保存されるので、装置の値を表示する)
+            createControl = new CreateControl(this, devInfo,
+                devInfo.permitSaveAuthInfo && devInfo.customSetting.ValueListList.ValueList != null);
             createControl.IniPointY = _CONTROL_TOP;
             createControl.ArrangeControl();
 

@@ -21,10 +21,23 @@ namespace PSNv3.Wizard
             MainTitleText = devInfo.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Authentication.Title;
             SubTitleText = devInfo.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Message;
 
-            // 保存された値があれば、各コントロールがLoad時にそれを表示する
-            createControl = new CreateControl(this, devInfo, devInfo.customSetting.ValueListList.ValueList != null);
+            // 値の保存が許可されていれば、各コントロールがLoad時に保存された値を表示する
+            // (許可がなければ値は空で保存されるので、装置の値を表示する)
+            createControl = new CreateControl(this, devInfo,
+                devInfo.permitSaveAuthInfo && devInfo.customSetting.ValueListList.ValueList != null);
             createControl.IniPointY = 70;
             createControl.ArrangeControl();
+
+            // 行が収まらない分だけ、ボタンを下げて画面を伸ばす
+            int over = 70 + 40 * devInfo.MiddleServerInfo.GetMiddleServerInf.MiddleServerList.ArraySize - groupBox1.Top;
+            if (over > 0)
+            {
+                groupBox1.Top += over;
+                btn_Back.Top += over;
+                btn_Next.Top += over;
+                btn_Cancel.Top += over;
+                this.ClientSize = new System.Drawing.Size(this.ClientSize.Width, this.ClientSize.Height + over);
+            }
         }
 
         protected override void btn_Next_Click(object sender, EventArgs e)
