@@ -1,3 +1,4 @@
+using System.Collections;
 using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 
 namespace PSNv3
@@ -17,6 +18,8 @@ namespace PSNv3
         int CheckLoginError();
         bool MonitorJobStatus(JobInfo jobInfo, bool full);
         void Resume(JobInfo jobInfo);
+        int JobDelete(long jobID);
+        int GetJobList(ref ArrayList jobList);
         int SetJobIDReport(bool enable, bool full);
         void AllReserveCancel();
     }

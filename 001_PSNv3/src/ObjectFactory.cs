@@ -40,6 +40,7 @@ namespace PSNv3
             if (result == (int)ConnectError.Normal || result == Form1.CERR_CONNECT_PASSWORD)
             {
                 devInfo.isSupportedOpenAPI = true;
+                devInfo.isSupportedJobDelete = true;
                 devInfo.devComInstance = openApi;
                 return result;
             }
