@@ -206,7 +206,7 @@ namespace PSNv3
                     string[] item = new string[5];
                     item[0] = jobinfo.DevName;
                     item[1] = jobinfo.DocName;
-                    item[2] = jobinfo.strJobType;
+                    item[2] = jobinfo.JobType.ToString();
                     item[3] = GetStatusString(jobinfo, unEndJobList.ContainsKey(jobinfo.ID.ToString()));
                     item[4] = jobinfo.EventTime;
                     ListViewItem low = new ListViewItem(item);
@@ -220,6 +220,7 @@ namespace PSNv3
 
         /// <summary>
         /// A job still followed shows Monitoring whatever its last status; an ended one its end.
+        /// The enums give the texts, as jobs loaded from the file hold digits in their str fields.
         /// </summary>
         private string GetStatusString(JobInfo jobinfo, bool unEnd)
         {
@@ -232,7 +233,7 @@ namespace PSNv3
                 case eJobStatus.Abort:
                     return Form1.rs.GetString("ID_JobList_Abort");
             }
-            return jobinfo.strJobStatus;
+            return jobinfo.JobStatus.ToString();
         }
 
         /// <summary>

@@ -234,7 +234,7 @@ namespace PSNv3
                 string[] item = new string[5];
                 item[0] = jobinfo.JobID.ToString();
                 item[1] = jobinfo.DocName;
-                item[2] = jobinfo.strJobType;
+                item[2] = jobinfo.JobType.ToString();
                 item[3] = jobinfo.CreateTime;
                 item[4] = JobMonitor.Instance.CheckJobMonitor(jobinfo) ? Form1.rs.GetString("ID_JobList_Monitoring") : "";
                 ListViewItem low = new ListViewItem(item);
