@@ -207,6 +207,7 @@ namespace PSNv3
                 {
                     this.BeginInvoke(new ShowIniDlgDelegate(ShowIniDlg));
                 }
+                System.IO.File.Create(ExplainFilePath).Close();
             }
         }
 
@@ -242,6 +243,10 @@ namespace PSNv3
                 {
                     components.Dispose();
 				}
+                // Mono's NotifyIcon does not join the container it is given, so it is disposed
+                // here; left to its finalizer, it would remove the tray icon after the display
+                // is gone.
+                notifyIcon1.Dispose();
 			}
 			base.Dispose( disposing );
 		}
