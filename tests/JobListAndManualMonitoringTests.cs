@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using PSNv3;
+using Xunit;
+
+namespace PSNv3.Tests
+{
+    /// <summary>The job list and manual monitoring dialogs, over the OpenAPI device stand-in.</summary>
+    public class JobListAndManualMonitoringTests
+    {
+        /// <summary>
+        /// A sample device in a fresh device folder, registered as the program does, under a new
+        /// name (the job file beside the program keeps the jobs of earlier runs).
+        /// </summary>
+        private static DevInfo RegisterSample(string address, out string file)
+        {
+            string devName = "Dev-" + Guid.NewGuid().ToString("N");
+            file = Path.Combine(TestEnv.NewDeviceDir(), address + ".xml");
+            File.Copy(Path.Combine(TestEnv.ProgramDir, "devices", address + ".xml"), file);
+            // the notices reach the UI through Form1's window, as in the program
+            if (Form1.instance == null || Form1.instance.IsDisposed)
+                new Form1();
+            IntPtr handle = Form1.instance.Handle;
+            DevInfoManager.CreateDevInfoManager(Form1.instance);
+            DevInfo dev = new DevInfo();
+            dev.devName = devName;
+            dev.devAddress = address;
+            dev.prnName = devName;
+            new DevObjectFactory().Create(dev);
+            DevInfoManager.Instance.AddRegisterdDevInfo(dev);
+            JobMonitor monitor = JobMonitor.Instance;
+            return dev;
+        }
+
+        private static JobInfo[] Jobs(eJobListType type, string devName)
+        {
+            lock (JobInfoManager.SyncRoot)
+                return JobInfoManager.Instance.GetJobList(type).Values.Cast<JobInfo>().Where(j => j.DevName == devName).ToArray();
+        }
+
+        /// <summary>The device ends its active job: it moves to the head of the history.</summary>
+        private static void EndDeviceJob(string file, long jobID)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(file);
+            XmlElement job = (XmlElement)doc.SelectSingleNode("//Jobs/Job[@JobID='" + jobID + "']");
+            job.SetAttribute("Result", "End");
+            doc.SelectSingleNode("//History").PrependChild(job);
+            doc.Save(file);
+        }
+
+        private static bool WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return done();
+        }
+
+        [Fact]
+        public void ManualMonitoringFollowsAChosenJobOnceToItsEnd()
+        {
+            string file;
+            DevInfo dev = RegisterSample("127.0.0.11", out file);
+            ManualMonitoringDlg dlg = new ManualMonitoringDlg();
+            dlg.Show();
+            ListView list = (ListView)dlg.Controls["lv_jobList"];
+            Button monitor = (Button)dlg.Controls["btn_Monitor"];
+            Assert.Equal("1102", list.Items[0].Text);
+            Assert.Equal("", list.Items[0].SubItems[4].Text);
+
+            list.Items[0].Selected = true;
+            monitor.PerformClick();
+            // the list is read again and marks the job followed; choosing it again adds nothing
+            Assert.Equal(Form1.rs.GetString("ID_JobList_Monitoring"), list.Items[0].SubItems[4].Text);
+            list.Items[0].Selected = true;
+            monitor.PerformClick();
+            dlg.Close();
+            JobInfo job = Assert.Single(Jobs(eJobListType.All, dev.devName));
+            Assert.Equal(1102, job.JobID);
+            Assert.True(job.ManualMonitoring);
+            Assert.False(job.PcJob);
+
+            EndDeviceJob(file, 1102);
+            // the notice ends the job in JobInfoManager, then JobMonitor stops following it
+            Assert.True(WaitFor(() => !JobMonitor.Instance.CheckJobMonitor(job)));
+            Assert.Same(job, Assert.Single(Jobs(eJobListType.End, dev.devName)));
+            Assert.Equal(eJobStatus.Complete, job.JobStatus);
+        }
+    }
+}
