@@ -212,6 +212,7 @@ namespace PSNv3
         private void RefleshJobList()
         {
             lv_jobList.Items.Clear();
+            btn_Monitor.Enabled = false;
             DevInfo devinfo = GetSelectedDevInfo();
             if (devinfo == null)
                 return;
