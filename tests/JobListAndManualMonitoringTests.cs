@@ -80,6 +80,7 @@ namespace PSNv3.Tests
             // the list is read again and marks the job followed; choosing it again adds nothing
             Assert.Equal(Form1.rs.GetString("ID_JobList_Monitoring"), list.Items[0].SubItems[4].Text);
             list.Items[0].Selected = true;
+            Assert.True(monitor.Enabled);
             monitor.PerformClick();
             dlg.Close();
             JobInfo job = Assert.Single(Jobs(eJobListType.All, dev.devName));
