@@ -618,7 +618,18 @@ namespace PSNv3
 	  if (devStatus.devName == items[i].Text)
 	  {
 	    devAddress = "http://" + devStatus.devAddress;
-	    Process.Start(devAddress);
+	    // As in Form1.LaunchPSWC, an error from starting the browser shows in a message box
+	    // instead of ending the program. The poll may rebuild the list while the box is open,
+	    // so the selection is not read again after it.
+	    try
+	    {
+	      Process.Start(devAddress);
+	    }
+	    catch (Exception ex)
+	    {
+	      MessageBox.Show(ex.Message);
+	      return;
+	    }
 	  }
 	}
       }
