@@ -1,6 +1,10 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -53,6 +57,20 @@ namespace PSNv3.Tests
             doc.Save(file);
         }
 
+        /// <summary>A print-start notice, as the driver side sends it.</summary>
+        private static void SendNotice(string printer, string driverJobID)
+        {
+            UdpClient client = new UdpClient();
+            byte[] notice = Encoding.UTF8.GetBytes(printer + "\t" + driverJobID);
+            client.Send(notice, notice.Length, new IPEndPoint(IPAddress.Loopback, int.Parse(ConfigurationManager.AppSettings["PrintStartPort"])));
+            client.Close();
+        }
+
+        private static string[] Statuses(ListView list, string devName)
+        {
+            return list.Items.Cast<ListViewItem>().Where(i => i.Text == devName).Select(i => i.SubItems[3].Text).ToArray();
+        }
+
         private static bool WaitFor(Func<bool> done)
         {
             for (int i = 0; i < 200 && !done(); i++)
@@ -70,6 +88,7 @@ namespace PSNv3.Tests
             DevInfo dev = RegisterSample("127.0.0.11", out file);
             ManualMonitoringDlg dlg = new ManualMonitoringDlg();
             dlg.Show();
+            ((ComboBox)dlg.Controls["combo_DevName"]).SelectedItem = dev.devName;
             ListView list = (ListView)dlg.Controls["lv_jobList"];
             Button monitor = (Button)dlg.Controls["btn_Monitor"];
             Assert.Equal("1102", list.Items[0].Text);
@@ -93,6 +112,34 @@ namespace PSNv3.Tests
             Assert.True(WaitFor(() => !JobMonitor.Instance.CheckJobMonitor(job)));
             Assert.Same(job, Assert.Single(Jobs(eJobListType.End, dev.devName)));
             Assert.Equal(eJobStatus.Complete, job.JobStatus);
+        }
+
+        [Fact]
+        public void JobListShowsNoticedJobsAndClearsOnlyTheEndedOnes()
+        {
+            string file;
+            DevInfo dev = RegisterSample("127.0.0.11", out file);
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<Jobs>", "<Jobs>"
+                + "<Job JobID=\"1201\" DriverJobID=\"drv-1\" Type=\"Print\" DocName=\"a.pdf\" Copies=\"1\" Pages=\"1\" Status=\"Printing\" />"
+                + "<Job JobID=\"1202\" DriverJobID=\"drv-2\" Type=\"Print\" DocName=\"b.pdf\" Copies=\"1\" Pages=\"1\" Status=\"Printing\" />"));
+            SendNotice(dev.prnName, "drv-1");
+            SendNotice(dev.prnName, "drv-2");
+            Assert.True(WaitFor(() => Jobs(eJobListType.UnEnd, dev.devName).Length == 2));
+
+            JobListDlg dlg = new JobListDlg(JobMonitor.Instance);
+            dlg.Show();
+            ListView list = (ListView)dlg.Controls["lv_jobList"];
+            string monitoring = Form1.rs.GetString("ID_JobList_Monitoring");
+            Assert.Equal(new[] { monitoring, monitoring }, Statuses(list, dev.devName));
+
+            // JobMonitor's receiver refreshes the open list when the first job ends
+            EndDeviceJob(file, 1201);
+            Assert.True(WaitFor(() => Statuses(list, dev.devName).Contains(Form1.rs.GetString("ID_JobList_Complete"))));
+            ((Button)dlg.Controls["btn_Clear"]).PerformClick();
+            Assert.Equal(new[] { monitoring }, Statuses(list, dev.devName));
+            dlg.Close();
+            Assert.Empty(Jobs(eJobListType.End, dev.devName));
+            Assert.Equal("drv-2", Assert.Single(Jobs(eJobListType.All, dev.devName)).DriverJobID);
         }
     }
 }
