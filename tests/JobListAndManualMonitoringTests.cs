@@ -25,10 +25,20 @@ namespace PSNv3.Tests
             string devName = "Dev-" + Guid.NewGuid().ToString("N");
             file = Path.Combine(TestEnv.NewDeviceDir(), address + ".xml");
             File.Copy(Path.Combine(TestEnv.ProgramDir, "devices", address + ".xml"), file);
-            // the notices reach the UI through Form1's window, as in the program
+            // the notices reach the UI through Form1's window and message loop, as in the program
             if (Form1.instance == null || Form1.instance.IsDisposed)
-                new Form1();
-            IntPtr handle = Form1.instance.Handle;
+            {
+                ManualResetEvent ready = new ManualResetEvent(false);
+                Thread ui = new Thread(delegate ()
+                {
+                    IntPtr handle = new Form1().Handle;
+                    ready.Set();
+                    Application.Run();
+                });
+                ui.IsBackground = true;
+                ui.Start();
+                ready.WaitOne();
+            }
             DevInfoManager.CreateDevInfoManager(Form1.instance);
             DevInfo dev = new DevInfo();
             dev.devName = devName;
