@@ -14,40 +14,41 @@ using Xunit;
 namespace PSNv3.Tests
 {
     /// <summary>The job list and manual monitoring dialogs, over the OpenAPI device stand-in.</summary>
-    public class JobListAndManualMonitoringTests
+    public class JobListAndManualMonitoringTests : IDisposable
     {
+        private Form1 program;
+        private DevInfo dev;
+
         /// <summary>
         /// A sample device in a fresh device folder, registered as the program does, under a new
-        /// name (the job file beside the program keeps the jobs of earlier runs).
+        /// name (the job file beside the program keeps the jobs of earlier runs); Form1 on this
+        /// thread, pumped while the tests wait, takes the notices as in the program.
         /// </summary>
-        private static DevInfo RegisterSample(string address, out string file)
+        private DevInfo RegisterSample(string address, out string file)
         {
-            string devName = "Dev-" + Guid.NewGuid().ToString("N");
             file = Path.Combine(TestEnv.NewDeviceDir(), address + ".xml");
             File.Copy(Path.Combine(TestEnv.ProgramDir, "devices", address + ".xml"), file);
-            // the notices reach the UI through Form1's window and message loop, as in the program
-            if (Form1.instance == null || Form1.instance.IsDisposed)
-            {
-                ManualResetEvent ready = new ManualResetEvent(false);
-                Thread ui = new Thread(delegate ()
-                {
-                    IntPtr handle = new Form1().Handle;
-                    ready.Set();
-                    Application.Run();
-                });
-                ui.IsBackground = true;
-                ui.Start();
-                ready.WaitOne();
-            }
-            DevInfoManager.CreateDevInfoManager(Form1.instance);
-            DevInfo dev = new DevInfo();
-            dev.devName = devName;
+            program = new Form1();
+            IntPtr handle = program.Handle;
+            DevInfoManager.CreateDevInfoManager(program);
+            JobMonitor monitor = JobMonitor.Instance;
+            dev = new DevInfo();
+            dev.devName = "Dev-" + Guid.NewGuid().ToString("N");
             dev.devAddress = address;
-            dev.prnName = devName;
+            dev.prnName = dev.devName;
             new DevObjectFactory().Create(dev);
             DevInfoManager.Instance.AddRegisterdDevInfo(dev);
-            JobMonitor monitor = JobMonitor.Instance;
             return dev;
+        }
+
+        /// <summary>Unregisters the device (which ends its jobs) and closes the notices and Form1.</summary>
+        public void Dispose()
+        {
+            DevInfoManager.Instance.RemoveRegisterdDevInfo(dev.devName);
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                if (form is JobStatusDlg)
+                    form.Close();
+            program.Dispose();
         }
 
         private static JobInfo[] Jobs(eJobListType type, string devName)
