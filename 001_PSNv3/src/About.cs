@@ -23,12 +23,12 @@ namespace PSNv3
             lab_Version = new Label();
             lab_Version.Location = new Point(20, 45);
             lab_Version.Size = new Size(260, 20);
-            lab_Version.Text = "Version " + DevInfoManager.Instance.ProductVersion;
+            lab_Version.Text = Form1.rs.GetString("ID_About_Version") + " " + DevInfoManager.Instance.ProductVersion;
 
             btn_OK = new Button();
             btn_OK.Location = new Point(205, 80);
             btn_OK.Size = new Size(75, 23);
-            btn_OK.Text = "OK";
+            btn_OK.Text = Form1.rs.GetString("ID_OK");
             // Form1 shows this window modeless, so OK closes it itself.
             btn_OK.Click += new EventHandler(btn_OK_Click);
 
@@ -43,7 +43,7 @@ namespace PSNv3
             MinimizeBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterScreen;
-            Text = "About " + Form1._PRODUCTNAME;
+            Text = Form1.rs.GetString("ID_About_Title") + " " + Form1._PRODUCTNAME;
         }
 
         private void btn_OK_Click(object sender, EventArgs e)
