@@ -50,6 +50,7 @@ namespace PSNv3
         public const int PSN_STATUS_ERROR = (int)DevStatus.Error;
 
         private delegate void ShowIniDlgDelegate();
+        private delegate void ChangeDefaultIconDelegate(bool _default);
 
         public static ResourceManager rm;
         public static Form1 instance = null;
@@ -945,6 +946,12 @@ namespace PSNv3
         /// </summary>
         public void ChangeDefaultIcon(bool _default)
         {
+            // Called from the monitoring threads: the tray icon is changed on the UI thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new ChangeDefaultIconDelegate(ChangeDefaultIcon), _default);
+                return;
+            }
             if(_default)
             {
                 notifyIcon1.Icon = normal16;
@@ -1139,11 +1146,16 @@ namespace PSNv3
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread. Each tick swaps between appIcon and the state icon by
-        /// comparing references.
+        /// Called on a thread-pool thread, it does its work on the UI thread. Each tick swaps
+        /// between appIcon and the state icon by comparing references.
         /// </summary>
         private void ThreadMethod(Object state)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(timerCallback, state);
+                return;
+            }
             switch ((int)state)
             {
                 case 0:
