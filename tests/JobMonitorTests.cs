@@ -119,6 +119,24 @@ namespace PSNv3.Tests
         }
 
         [Fact]
+        public void OpenApiJobCancelledFromTheProgramEndsInACanceledNotice()
+        {
+            StartProgram();
+            string device = Path.Combine(TestEnv.NewDeviceDir(), "127.0.0.55.xml");
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs>" + string.Format(OpenApiJob, "Status=\"Printing\" Detail=\"\"") + "</Jobs><History />", "1.3.6.1.4.1.32473.1.55"));
+            DevInfo dev = Register("JM-Cancel", "127.0.0.55", true);
+
+            SendNotice("JM-Cancel Printer", "oapi-1");
+            Thread.Sleep(500);
+            // what Job List's Cancel Job does once Yes is clicked
+            Assert.Equal(Form1.CMD_SUCCESS, dev.devComInstance.JobDelete(5301));
+
+            KeyValuePair<Type, List<string>> notice = WaitForNotice("JM-Cancel");
+            Assert.Equal(typeof(JobStatusDlgAbort), notice.Key);
+            Assert.Contains(Form1.rs.GetString("User_Canceled"), notice.Value);
+        }
+
+        [Fact]
         public void DeviceReportedJobIsFollowedWhereMonitorDevJobIsOn()
         {
             StartProgram();

@@ -2696,6 +2696,7 @@ namespace PSNv3
 					break;
 
 				case "UserCanceled":					//User cancel
+				case "User_Canceled":
 					jobinfo.JobStatus = eJobStatus.Abort;
 					jobinfo.strJobStatus = eJobStatus.Abort.ToString();
 					SetMesID_Delete(jHistory, ref jobinfo);

@@ -97,7 +97,7 @@ namespace DRADEVIO.OpenApiSDKv3.Outer
         {
             foreach (string name in Enum.GetNames(typeof(T)))
             {
-                if (string.Equals(name, word, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(name.Replace("_", ""), word.Replace("_", ""), StringComparison.OrdinalIgnoreCase))
                 {
                     return (T)Enum.Parse(typeof(T), name);
                 }
@@ -223,6 +223,9 @@ namespace DRADEVIO.OpenApiSDKv3.Outer
             job.SendDestination.DirectAddress = Text(e, "Destination");
             job.strPaperOutput = Text(e, "Tray");
             job.PaperOutput = Word(job.strPaperOutput, eComOutputTrayID.Unidentified);
+            string[] created = (Text(e, "Created") + ":").Split(':');
+            short.TryParse(created[0], out job.JobTime.CreateTime.Hour);
+            short.TryParse(created[1], out job.JobTime.CreateTime.Minute);
             job.WithPrint.Enable = eComOnOffEnabled.Off;
             job.WithPrint.strEnable = eComOnOffEnabled.Off.ToString();
             job.JobStatus = Status(e);
