@@ -134,6 +134,45 @@ namespace PSNv3.Tests
         }
 
         [Fact]
+        public void NameOfADeviceAddedInTheSameSettingsIsRefused()
+        {
+            Manager();
+            DeviceDir("127.0.0.21");
+            SettingDlg dlg = new SettingDlg();
+            dlg.Show();
+            try
+            {
+                PaneStep name = delegate (Form pane) { SetText(pane, "tb_DevName", "Dup 21"); Click(pane, "btn_Next"); };
+                RunWizard(dlg, typeof(PrnSelectPane), Next, typeof(SpecifyAddressPane), Address("127.0.0.21"),
+                    typeof(SpecifyDevNamePane), name, typeof(ConfirmationPane), Next, typeof(CompletePane), Next);
+                // the message that refuses the name is closed by a timer of its own
+                bool refused = false;
+                Timer message = new Timer();
+                message.Interval = 100;
+                message.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms)
+                        if (form.GetType().DeclaringType == typeof(MessageBox))
+                        {
+                            refused = true;
+                            form.Close();
+                            return;
+                        }
+                };
+                message.Start();
+                List<Type> seen = RunWizard(dlg, typeof(PrnSelectPane), Next, typeof(SpecifyAddressPane), Address("127.0.0.21"),
+                    typeof(SpecifyDevNamePane), name);
+                message.Stop();
+                Assert.True(refused);
+                Assert.Equal(typeof(SpecifyDevNamePane), seen[seen.Count - 1]);
+            }
+            finally
+            {
+                dlg.Dispose();
+            }
+        }
+
+        [Fact]
         public void AddressWhereNoDeviceAnswersEndsAtErrorPane()
         {
             DevInfoManager manager = Manager();

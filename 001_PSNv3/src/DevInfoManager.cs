@@ -918,12 +918,20 @@ namespace PSNv3
 
 		public ArrayList GetUnRegisteredPrnInfo()
 		{
+			return GetUnRegisteredPrnInfo( RegisteredDevInfoList );
+		}
+
+		/// <summary>
+		/// the supported printers that no device of the list holds
+		/// </summary>
+		public ArrayList GetUnRegisteredPrnInfo( Hashtable regDevList )
+		{
 			ArrayList unRegDevInfoList = new ArrayList();
 			bool unRegisteredPrnFlag;
 			foreach( PrnInfo prnInfo in SupportedPrnInfoList )
 			{
 				unRegisteredPrnFlag = false;
-				foreach( DevInfo devInfo in RegisteredDevInfoList.Values )
+				foreach( DevInfo devInfo in regDevList.Values )
 				{
 					if( devInfo.prnName == prnInfo.prnName )
 					{

@@ -232,6 +232,14 @@ namespace PSNv3
         }
 
         /// <summary>
+        /// The copy of the registered devices, by name, as this session has changed it.
+        /// </summary>
+        public Hashtable RegDevList
+        {
+            get { return regDevList; }
+        }
+
+        /// <summary>
         /// The wizard's new device joins the copy; OK registers it.
         /// </summary>
         public void AddRegDevInfo(DevInfo devInfo)

@@ -67,7 +67,7 @@ namespace PSNv3.Wizard
         }
 
         /// <summary>
-        /// Lists "none" and then the printers not registered yet; the printer chosen before stays
+        /// Lists "none" and then the printers that no device of Settings holds; the printer chosen before stays
         /// chosen.
         /// </summary>
         private void SetValueToControl()
@@ -75,7 +75,7 @@ namespace PSNv3.Wizard
             lv_PrnList.Items.Clear();
             lv_PrnList.Items.Add(new ListViewItem(new string[] { Form1.rs.GetString("ID_Wizard_PrnSP_None"), "" }));
             controller.DevInfoManagerInstance.RefleshPrnInfoList();
-            ArrayList prnList = controller.DevInfoManagerInstance.GetUnRegisteredPrnInfo();
+            ArrayList prnList = controller.DevInfoManagerInstance.GetUnRegisteredPrnInfo(controller.Setting.RegDevList);
             foreach (PrnInfo info in prnList)
             {
                 ListViewItem item = new ListViewItem(new string[] { info.prnName, info.prnAddress });

@@ -95,8 +95,8 @@ namespace PSNv3.Wizard
 
         protected override void btn_Next_Click(object sender, EventArgs e)
         {
-            // The name is the key of the registered devices, so one already taken is refused.
-            if (controller.DevInfoManagerInstance.GetRegDevInfoFromDevName(tb_DevName.Text) != null)
+            // The name is the key of Settings' devices, so one already taken is refused.
+            if (controller.Setting.RegDevList.ContainsKey(tb_DevName.Text))
             {
                 string msg = Form1.rs.GetString("ID_M_DevNameUsed").Replace("##DEVNAME##", tb_DevName.Text);
                 MessageBox.Show(msg.Replace("##CR##", "\r\n"), Form1.rs.GetString("ID_MessageTitle"));

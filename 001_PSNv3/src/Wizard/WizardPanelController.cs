@@ -411,6 +411,14 @@ namespace PSNv3.Wizard
     }
 
     /// <summary>
+    /// The Settings dialog that the wizard registers into.
+    /// </summary>
+    public SettingDlg Setting
+    {
+      get { return setting; }
+    }
+
+    /// <summary>
     /// デバイスインフォマネージャーのゲット
     /// </summary>
     public DevInfoManager DevInfoManagerInstance
