@@ -67,8 +67,8 @@ namespace PSNv3.Wizard
         }
 
         /// <summary>
-        /// Lists "none" and then the printers that no device of Settings holds; the printer chosen before stays
-        /// chosen.
+        /// Lists "none" and then the printers that no device of Settings holds; the printer chosen
+        /// before stays chosen.
         /// </summary>
         private void SetValueToControl()
         {
