@@ -15,11 +15,17 @@ namespace PSNv3.Tests
     /// </summary>
     public class MiddleServerAuthTests
     {
-        /// <summary>The sample middle-server device, connected through the program's communicator.</summary>
+        /// <summary>
+        /// The sample middle-server device, with a hidden element of a zone west of UTC, connected
+        /// through the program's communicator.
+        /// </summary>
         static DevInfo ConnectedDevice()
         {
             string dir = TestEnv.NewDeviceDir();
-            File.Copy(Path.Combine(TestEnv.ProgramDir, "devices", "127.0.0.13.xml"), Path.Combine(dir, "127.0.0.13.xml"));
+            string zone = "<Control customName=\"Zone\" message=\"\" id=\"zone\" editType=\"0\" type=\"DateAndTime\" usageType=\"2\" MeaningType=\"1\">"
+                + "<DateAndTimeControl displayType=\"3\" defaultType=\"0\" Year=\"2026\" Month=\"12\" Day=\"16\" Hour=\"9\" Minute=\"30\" TimeZoneHour=\"-5\" TimeZoneMinute=\"30\" /></Control>";
+            File.WriteAllText(Path.Combine(dir, "127.0.0.13.xml"), File.ReadAllText(Path.Combine(TestEnv.ProgramDir, "devices", "127.0.0.13.xml"))
+                .Replace("arraySize=\"7\"", "arraySize=\"8\"").Replace("</MiddleServerInfo>", zone + "</MiddleServerInfo>"));
             DevInfo dev = new DevInfo();
             dev.devName = "MS-Dev";
             dev.devAddress = "127.0.0.13";
@@ -119,6 +125,7 @@ namespace PSNv3.Tests
             Assert.Equal("false", values["color"]);
             Assert.Equal("3", values["copies"]);
             Assert.Equal(DateTime.Now.ToString("yyyy,M,d") + ",,,,", values["until"]);
+            Assert.Equal("2026,12,16,9,30,-5,-30", values["zone"]);
             Assert.Equal(Form1.CERR_SUCCESS, dev.devComInstance.Login());
 
             // Saved and loaded again, the values are offered the next time the dialog shows.

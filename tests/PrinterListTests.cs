@@ -16,12 +16,13 @@ namespace PSNv3.Tests
             string dir = Path.Combine(Path.GetTempPath(), "psn-printers-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "KMPSNT4.DLL"), "");
+            // T4.H is shorter than either end of SupportDLL's pattern
             File.WriteAllText(Path.Combine(dir, "printers.txt"),
                 "Printer=T4 Supported|IP_127.0.0.41|T4 Driver\n" +
                 "Printer=T4 Registered|IP_127.0.0.42|T4 Driver\n" +
                 "Printer=T4 Other|IP_127.0.0.43|T4 Other Driver\n" +
                 "Driver=T4 Driver|T4DRV.DLL|T4DRV.INI,KMPSNT4.DLL\n" +
-                "Driver=T4 Other Driver|T4OTHER.DLL|UNIDRV.DLL\n");
+                "Driver=T4 Other Driver|T4OTHER.DLL|UNIDRV.DLL,T4.H\n");
             Environment.SetEnvironmentVariable("PSN_PRINTERS_FILE", Path.Combine(dir, "printers.txt"));
             string devFile = Path.Combine(TestEnv.ProgramDir, "TorbeRixDEV.xml");
             if (!File.Exists(devFile))

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
+using DRADEVIO.OpenApiSDKv3.Outer.Struct;
 using PSNv3;
 using PSNv3.Wizard;
 using Xunit;
@@ -222,6 +223,35 @@ namespace PSNv3.Tests
 
             Assert.Null(manager.GetRegDevInfoFromDevName("Removed 21"));
             Assert.Null(SavedDevice("Removed 21"));
+        }
+
+        [Fact]
+        public void WorkingCopyKeepsTheMiddleServerFlagAndACustomSettingOfItsOwn()
+        {
+            DevInfoManager manager = Manager();
+            DevInfo info = new DevInfo();
+            info.devName = "Copied MS";
+            info.bAuthToMiddleServer = true;
+            cControlValueList user = new cControlValueList();
+            user.Id = "user";
+            user.ArraySize = 1;
+            user.Value = new[] { "dave" };
+            info.customSetting.ValueListList.ArraySize = 1;
+            info.customSetting.ValueListList.ValueList = new[] { user };
+            manager.AddRegisterdDevInfo(info);
+            try
+            {
+                SettingDlg dlg = new SettingDlg();
+                DevInfo copy = (DevInfo)dlg.RegDevList["Copied MS"];
+                dlg.Dispose();
+                Assert.True(copy.bAuthToMiddleServer);
+                copy.customSetting.ValueListList.ValueList[0].Value[0] = "erin";
+                Assert.Equal("dave", info.customSetting.ValueListList.ValueList[0].Value[0]);
+            }
+            finally
+            {
+                manager.GetRegDevInfoList().Remove("Copied MS");
+            }
         }
     }
 }

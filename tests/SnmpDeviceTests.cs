@@ -1,6 +1,7 @@
 using System.Collections;
 using System.IO;
 using System.Text;
+using System.Threading;
 using PSNv3;
 using Xunit;
 
@@ -34,6 +35,24 @@ namespace PSNv3.Tests
             Assert.Equal(new uint[] { 2, 22, 23, 2, 9 }, new uint[] { job.JobIndex, job.Type, job.JobStatus, job.DocCopyNumbers, job.DocPageNumbers });
             Assert.Equal(new[] { "1002", "2300000", "Tray 1", "Plan" },
                 new[] { job.DriverJobID, job.StatusDetails, job.Destination, Encoding.UTF8.GetString(job.Name).TrimEnd('\0') });
+        }
+
+        [Fact]
+        public void DeviceThatAnswersOnARetryGivesItsJobList()
+        {
+            string dir = TestEnv.NewDeviceDir();
+            KMPSNBDRapper.GetDevStatus("127.0.0.41");
+            // the first try finds no device; the next, 100 ms on, finds it
+            Thread answer = new Thread(() =>
+            {
+                Thread.Sleep(50);
+                File.WriteAllText(Path.Combine(dir, "127.0.0.41.txt"), "Job=1|20|30|1001|||Report|1|4\n");
+            });
+            answer.Start();
+            ArrayList jobs = new ArrayList();
+            Assert.True(KMPSNBDRapper.GetJobInfoList("127.0.0.41", ref jobs));
+            answer.Join();
+            Assert.Single(jobs);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using PSNv3;
 using Xunit;
 
@@ -67,6 +68,31 @@ namespace PSNv3.Tests
             {
                 Form1.AppExit = false;
             }
+        }
+
+        [Fact]
+        public void InstallLanguageIsEnglishWhenTheProductKeyHasNoLanguage()
+        {
+            Registry.LocalMachine.CreateSubKey(@"Software\" + Form1._COMPANYNAME + @"\" + Form1._REGPRODUCTNAME).Close();
+            try
+            {
+                Assert.Equal("en", Form1.GetInstallLanguage());
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"Software\" + Form1._COMPANYNAME);
+            }
+        }
+
+        [Fact]
+        public void LogClosedThenReopenedTwiceWritesOn()
+        {
+            LogTEST log = LogTEST.Instance;
+            log.CloseText();
+            log.CreateLog();
+            log.CreateLog();
+            log.WriteText("reopened");
+            log.CloseText();
         }
 
         /// <summary>

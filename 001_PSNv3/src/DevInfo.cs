@@ -87,9 +87,9 @@ namespace PSNv3
         }
 
         /// <summary>
-        /// Builds a new DevInfo field by field. Value fields and strings end up independent, but
-        /// the reference fields are assigned directly, so the copy and the source share those
-        /// objects.
+        /// Builds a new DevInfo field by field. Value fields, strings and the custom setting end up
+        /// independent, but the other reference fields are assigned directly, so the copy and the
+        /// source share those objects.
         /// </summary>
         public DevInfo DeepCopy()
         {
@@ -127,10 +127,11 @@ namespace PSNv3
             di.userName = this.userName;
             di.userPassword = this.userPassword;
             di.EnableMidleServer = this.EnableMidleServer;
-            // MiddleServerInfo and customSetting are shared references as well, so edits to their
-            // members show up in the source.
+            di.bAuthToMiddleServer = this.bAuthToMiddleServer;
+            // MiddleServerInfo is a shared reference as well, so edits to its members show up in
+            // the source; customSetting gets arrays of its own.
             di.MiddleServerInfo = this.MiddleServerInfo;
-            di.customSetting = this.customSetting;
+            di.customSetting = DeepCopyCustomSetting(this.customSetting);
             di.DevPublicEnable = this.DevPublicEnable;
             di.SysObjectId = this.SysObjectId;
             di.SimpleAuthenticationForApplication = this.SimpleAuthenticationForApplication;

@@ -500,7 +500,9 @@ namespace PSNv3
 				len = s.Length;
 				x = s.Substring( 0, xnum );
 				y = s.Substring( xnum+1, s.Length - (xnum+1) );
-				if( string.Compare( x, fileName.Substring( 0, xnum ), true ) == 0 &&
+				// A file name shorter than the pattern's two ends cannot match it.
+				if( fileName.Length >= x.Length + y.Length &&
+					string.Compare( x, fileName.Substring( 0, xnum ), true ) == 0 &&
 					string.Compare( y, fileName.Substring( fileName.Length - y.Length, y.Length ), true ) == 0 )
 				{
 					flag = true;
@@ -553,7 +555,7 @@ namespace PSNv3
 				{
 					flag = false;
 				}
-				else if( portName.Length > 3 && portName.IndexOf( "FILE:", 0, 4 ) == 0 )
+				else if( portName.Length > 4 && portName.IndexOf( "FILE:", 0, 5 ) == 0 )
 				{
 					flag = false;
 				}
@@ -741,29 +743,36 @@ namespace PSNv3
 				XmlNode root = xmlDoc.DocumentElement;
 				foreach( XmlNode node in root )
 				{
-					DevInfo info = new DevInfo();
-					XmlNodeList child = node.ChildNodes;
-					for( int i=0; i<child.Count; i++ )
+					// An entry that cannot be read is skipped, and the other devices still load.
+					try
 					{
-						// set devinfo
-						if( child[i].Name == _DEVINFO_TAG )
+						DevInfo info = new DevInfo();
+						XmlNodeList child = node.ChildNodes;
+						for( int i=0; i<child.Count; i++ )
 						{
-							SetDevInfo( child[i], ref info, false );
+							// set devinfo
+							if( child[i].Name == _DEVINFO_TAG )
+							{
+								SetDevInfo( child[i], ref info, false );
+							}
+							// set customsettinginfo
+							else if( child[i].Name == _CUSTOMSETTINGINFO_TAG )
+							{
+								DRADEVIO.OpenApiSDKv3.Outer.Struct.cCustomSetting cs = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cCustomSetting();
+								SetCustomSettingInfo( child[i], ref cs);
+								info.customSetting = cs;
+							}
+							// set middlserverinfo
+							else if( child[i].Name == _MIDDLESERVERINFO_TAG )
+							{
+								GetMiddleServerSettingInfoXml( ref xmlDoc, child[i], info );
+							}
 						}
-						// set customsettinginfo
-						else if( child[i].Name == _CUSTOMSETTINGINFO_TAG )
-						{
-							DRADEVIO.OpenApiSDKv3.Outer.Struct.cCustomSetting cs = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cCustomSetting();
-							SetCustomSettingInfo( child[i], ref cs);
-							info.customSetting = cs;
-						}
-						// set middlserverinfo
-						else if( child[i].Name == _MIDDLESERVERINFO_TAG )
-						{
-							GetMiddleServerSettingInfoXml( ref xmlDoc, child[i], info );
-						}
+						RegisteredDevInfoList[info.devName] = info;
 					}
-					RegisteredDevInfoList[info.devName] = info;
+					catch
+					{
+					}
 				}	
 			}
 			catch
@@ -1933,7 +1942,7 @@ namespace PSNv3
 				{
 					info = new DevInfo();
 					SetDevInfo( node, ref info, true );
-					RegisteredDevInfoList.Add( info.devName, info );
+					RegisteredDevInfoList[ info.devName ] = info;
 				}
 			}
 

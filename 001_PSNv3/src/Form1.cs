@@ -187,7 +187,7 @@ namespace PSNv3
                     flg = true;
                 }
 
-                System.IO.File.Create(filepath);
+                System.IO.File.Create(filepath).Close();
             }
             //初回起動時のみ
             if (!System.IO.File.Exists(ExplainFilePath))
@@ -712,7 +712,7 @@ namespace PSNv3
 		}
         public static string GetInstallLanguage()
         {
-            // "en" is used when the product key does not exist under HKLM.
+            // "en" is used when the product key, or its Language value, does not exist under HKLM.
             string ret = "en";
             string keystr = @"Software\" + _COMPANYNAME + @"\" + _REGPRODUCTNAME;
 
@@ -721,7 +721,7 @@ namespace PSNv3
 
             if (reg != null)
             {
-                ret = (string)reg.GetValue("Language");
+                ret = (string)reg.GetValue("Language", "en");
                 reg.Close();
             }
 

@@ -274,9 +274,8 @@ namespace PSNv3
 
         /// <summary>
         /// Rebuilds all three tables from the file. A job goes to unEndJobList when UncompFlag is
-        /// true, and to endJobList otherwise. Any error, such as a missing file, a missing
-        /// attribute or a bad number, is swallowed. Records read before the error stay loaded and
-        /// count may already be overwritten.
+        /// true, and to endJobList otherwise. Any error, such as a missing file, is swallowed; a
+        /// record with a missing attribute or a bad number is skipped and the others load.
         /// </summary>
         private void LoadXMLData()
         {
@@ -297,48 +296,55 @@ namespace PSNv3
 
                     foreach (XmlNode node in root)
                     {
-                        JobInfo info = new JobInfo();
-
-                        info.Comment = node.Attributes["Comment"].Value.ToString();
-                        info.CopyNum = Int32.Parse(node.Attributes["CopyNum"].Value.ToString());
-                        info.CreateTime = node.Attributes["CreateTime"].Value.ToString();
-                        info.Destination = node.Attributes["Destination"].Value.ToString();
-                        info.DevAddress = node.Attributes["DevAddress"].Value.ToString();
-                        info.DevName = node.Attributes["DevName"].Value.ToString();
-                        info.Display = Boolean.Parse(node.Attributes["Display"].Value.ToString());
-                        info.DocName = node.Attributes["DocName"].Value.ToString();
-                        info.DriverJobID = node.Attributes["DriverJobID"].Value.ToString();
-                        info.EventTime = node.Attributes["EventTime"].Value.ToString();
-                        info.ForceMessageID = node.Attributes["ForceMessageID"].Value.ToString();
-                        info.ID = Int32.Parse(node.Attributes["ID"].Value.ToString());
-                        info.JobID = Int64.Parse(node.Attributes["JobID"].Value.ToString());
-                        // Enums are stored as their integer values, so the strJob fields end up
-                        // holding digits such as "2" rather than enum names.
-                        info.JobStatus = (eJobStatus)Int32.Parse(node.Attributes["JobStatus"].Value.ToString());
-                        info.strJobStatus = node.Attributes["JobStatus"].Value.ToString();
-                        info.JobType = (eJobType)Int32.Parse(node.Attributes["JobType"].Value.ToString());
-                        info.strJobType = node.Attributes["JobType"].Value.ToString();
-                        info.LockPrint = Boolean.Parse(node.Attributes["LockPrint"].Value.ToString());
-                        info.ManualMonitoring = Boolean.Parse(node.Attributes["ManualMonitoring"].Value.ToString());
-                        info.MessageID = node.Attributes["MessageID"].Value.ToString();
-                        info.Monitoring = Boolean.Parse(node.Attributes["Monitoring"].Value.ToString());
-                        info.OriginalNum = Int32.Parse(node.Attributes["OriginalNum"].Value.ToString());
-                        info.PcJob = Boolean.Parse(node.Attributes["PcJob"].Value.ToString());
-                        info.PrnName = node.Attributes["PrnName"].Value.ToString();
-                        info.StatusDetail = Int32.Parse(node.Attributes["StatusDetail"].Value.ToString());
-                        info.UncompFlag = Boolean.Parse(node.Attributes["UncompFlag"].Value.ToString());
-                        info.WithPrint = Boolean.Parse(node.Attributes["WithPrint"].Value.ToString());
-
-                        if (info.UncompFlag)
+                        // A record that cannot be read is skipped, and the rest still load.
+                        try
                         {
-                            unEndJobList.Add(info.ID.ToString(), info);
-                        }
-                        else
-                        {
-                            endJobList.Add(info.ID.ToString(), info);
-                        }
+                            JobInfo info = new JobInfo();
 
-                        allJobList.Add(info.ID.ToString(), info);
+                            info.Comment = node.Attributes["Comment"].Value.ToString();
+                            info.CopyNum = Int32.Parse(node.Attributes["CopyNum"].Value.ToString());
+                            info.CreateTime = node.Attributes["CreateTime"].Value.ToString();
+                            info.Destination = node.Attributes["Destination"].Value.ToString();
+                            info.DevAddress = node.Attributes["DevAddress"].Value.ToString();
+                            info.DevName = node.Attributes["DevName"].Value.ToString();
+                            info.Display = Boolean.Parse(node.Attributes["Display"].Value.ToString());
+                            info.DocName = node.Attributes["DocName"].Value.ToString();
+                            info.DriverJobID = node.Attributes["DriverJobID"].Value.ToString();
+                            info.EventTime = node.Attributes["EventTime"].Value.ToString();
+                            info.ForceMessageID = node.Attributes["ForceMessageID"].Value.ToString();
+                            info.ID = Int32.Parse(node.Attributes["ID"].Value.ToString());
+                            info.JobID = Int64.Parse(node.Attributes["JobID"].Value.ToString());
+                            // Enums are stored as their integer values, so the strJob fields end up
+                            // holding digits such as "2" rather than enum names.
+                            info.JobStatus = (eJobStatus)Int32.Parse(node.Attributes["JobStatus"].Value.ToString());
+                            info.strJobStatus = node.Attributes["JobStatus"].Value.ToString();
+                            info.JobType = (eJobType)Int32.Parse(node.Attributes["JobType"].Value.ToString());
+                            info.strJobType = node.Attributes["JobType"].Value.ToString();
+                            info.LockPrint = Boolean.Parse(node.Attributes["LockPrint"].Value.ToString());
+                            info.ManualMonitoring = Boolean.Parse(node.Attributes["ManualMonitoring"].Value.ToString());
+                            info.MessageID = node.Attributes["MessageID"].Value.ToString();
+                            info.Monitoring = Boolean.Parse(node.Attributes["Monitoring"].Value.ToString());
+                            info.OriginalNum = Int32.Parse(node.Attributes["OriginalNum"].Value.ToString());
+                            info.PcJob = Boolean.Parse(node.Attributes["PcJob"].Value.ToString());
+                            info.PrnName = node.Attributes["PrnName"].Value.ToString();
+                            info.StatusDetail = Int32.Parse(node.Attributes["StatusDetail"].Value.ToString());
+                            info.UncompFlag = Boolean.Parse(node.Attributes["UncompFlag"].Value.ToString());
+                            info.WithPrint = Boolean.Parse(node.Attributes["WithPrint"].Value.ToString());
+
+                            if (info.UncompFlag)
+                            {
+                                unEndJobList.Add(info.ID.ToString(), info);
+                            }
+                            else
+                            {
+                                endJobList.Add(info.ID.ToString(), info);
+                            }
+
+                            allJobList.Add(info.ID.ToString(), info);
+                        }
+                        catch
+                        {
+                        }
                     }
                 }
             }
@@ -551,7 +557,7 @@ namespace PSNv3
         }
 
         /// <summary>
-        /// Leaves any entry in endJobList in place, and does not save the file.
+        /// Does not save the file.
         /// </summary>
         public void RemoveJobInfo(int id)
         {
@@ -567,6 +573,11 @@ namespace PSNv3
                 if (unEndJobList.ContainsKey(_id))
                 {
                     unEndJobList.Remove(_id);
+                }
+
+                if (endJobList.ContainsKey(_id))
+                {
+                    endJobList.Remove(_id);
                 }
             }
         }

@@ -25,8 +25,8 @@ namespace PSNv3
 		private JobMonitor()
 		{
 			devInfoManager = DevInfoManager.Instance;
-			RecieverStart();
 			jsdCtroller = JobStatusDlgController.Instance;
+			RecieverStart();
 		}
 		private bool PSRStarted;
 		public static JobMonitor Instance
@@ -302,8 +302,11 @@ namespace PSNv3
 		}
 		public void CancelMonitor(string devName)
 		{
-			// The job list is cloned because RemoveMonitorJob changes jobList inside the loop.
-			Hashtable ht=(Hashtable)jobList.Clone();
+			// The job list is cloned, under its lock, because RemoveMonitorJob changes jobList
+			// inside the loop.
+			Hashtable ht;
+			lock (lockObje)
+				ht = (Hashtable)jobList.Clone();
 			foreach (JobInfo jobinfo in ht.Values)
 			{
 				if (jobinfo.DevName == devName)
@@ -320,12 +323,15 @@ namespace PSNv3
 		public bool CheckJobMonitor(JobInfo jobinfo)
 		{
 			bool ret = false;
-			foreach (JobInfo tmpjobinfo in jobList.Values)
+			lock (lockObje)
 			{
-				if (jobinfo.DevAddress == tmpjobinfo.DevAddress && tmpjobinfo.JobID == jobinfo.JobID)
+				foreach (JobInfo tmpjobinfo in jobList.Values)
 				{
-					ret = true;
-					break;
+					if (jobinfo.DevAddress == tmpjobinfo.DevAddress && tmpjobinfo.JobID == jobinfo.JobID)
+					{
+						ret = true;
+						break;
+					}
 				}
 			}
 			return ret;

@@ -92,13 +92,14 @@ namespace PSNv3
 		//ダイアログ非表示から表示時コール
 		public void ShowJobStatusDlg(JobInfo jobinfo)
 		{
+			// Invoke is synchronous, so the old dialog is closed on the UI thread before the page
+			// list changes. It runs before the lock is taken, since the UI thread takes the lock
+			// itself when it pages. BeginInvoke then shows the new one without holding the lock
+			// until it appears.
+			Form1.instance.Invoke( new CloseJSDlg(CloseTest));
 			lock(lockObje){
 				
 				latestJobInfo = jobinfo;
-				// Invoke is synchronous, so the old dialog is closed on the UI thread before the
-				// page list changes. BeginInvoke then shows the new one without holding the lock
-				// until it appears.
-				Form1.instance.Invoke( new CloseJSDlg(CloseTest));
 				AddPageList(jobinfo);
 				object[] obj = new object[1] {jobinfo};
 				Form1.instance.BeginInvoke( new ShowJSDlg(ShowTest), obj );

@@ -64,13 +64,14 @@ namespace PSNv3
 
 			//リトライ処理
 			bool timeout = false;
-			// Up to three tries, 100 ms apart. A -1 result is treated as a timeout, and any -1
-			// attempt sets timeout.
+			// Up to three tries, 100 ms apart. A -1 result is treated as a timeout, and only when
+			// the last try gives -1 does timeout stay set.
 			for(int i = 0; i<3; i++){
 				// With a null buffer, the non-negative return value is used as the number of
 				// entries to allocate for.
 				errorCode = KMPSNBDRapper.BdcGetDevJobHistoryList(ref comm, ref number, ref ver, infoPtr);
 				if (errorCode != -1 ){
+					timeout = false;
 					break;
 				}else{
 					System.Threading.Thread.Sleep(100);
@@ -87,8 +88,12 @@ namespace PSNv3
 					// number gives how many entries to read.
 					infoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(BDCDEVJOBINFO)) * errorCode);
 					errorCode = KMPSNBDRapper.BdcGetDevJobHistoryList(ref comm, ref number, ref ver, infoPtr);
-					rtVal = true;
-					GetBdcJobInfo(infoPtr, number, ref jobList);
+					// A failed second call, or entries that cannot be read, give false.
+					if (errorCode >= 0)
+					{
+						GetBdcJobInfo(infoPtr, number, ref jobList);
+						rtVal = true;
+					}
 				}
 				catch (Exception)
 				{

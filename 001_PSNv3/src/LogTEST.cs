@@ -34,6 +34,7 @@ namespace PSNv3
 		public void CreateLog(){
 			if(!(open)){
 				sw = File.CreateText(@"log.txt");
+				open = true;
 			}
 		}
 		

@@ -79,7 +79,7 @@ namespace PSNv3
 		/// <summary>
 		/// Called by device connection status and poling function
 		/// </summary>
-		private static string ModelName = "";
+		private string ModelName = "";
 
 		/// <summary>
 		/// Device connection flag
@@ -445,7 +445,8 @@ namespace PSNv3
 		/// <param name="outConnectData">Acquired device status</param>
 		private void SetSysObjectInfo(cConnectOPData outConnectData)
 		{
-		    devInfo.SysObjectId = outConnectData.ComInf.ConnectVersionList.ConnectVersion[0].ProductID;
+		    if (outConnectData.ComInf.ConnectVersionList.ArraySize > 0)
+		        devInfo.SysObjectId = outConnectData.ComInf.ConnectVersionList.ConnectVersion[0].ProductID;
 		}
 
 		/// <summary>
@@ -606,7 +607,7 @@ namespace PSNv3
         /// <summary>
         ///  Judge from the device lists loaded from XML
         /// </summary>
-        public static bool IsMirageM(string sysObj)
+        public static bool IsMirageM(string sysObj, string modelName)
         {
             foreach (String sOID in arIsMirageMDev)
             {
@@ -619,7 +620,7 @@ namespace PSNv3
             // 5160 is not a M type but it has PP instance creation also 498x is M type supports ppr instance 
             foreach (String sModelName in listPPDevProductName)
             {
-                if (ModelName.IndexOf(sModelName) >= 0)
+                if (modelName.IndexOf(sModelName) >= 0)
                 {
                     foreach (String sExcludeOID in listPPDevExcludeOID)
                     {
@@ -650,7 +651,7 @@ namespace PSNv3
 		public override bool MonitorJobStatus(JobInfo jobInfo, bool full)
 		{
             //Mirage M Job Monitor 
-            if (IsMirageM(devInfo.SysObjectId))
+            if (IsMirageM(devInfo.SysObjectId, ModelName))
             {
                 AddMonitoringJobInfo(jobInfo);
 
@@ -1447,7 +1448,7 @@ namespace PSNv3
         /// </returns>
         public int GetActiveJobListOffset(ref cGetJobListOPData opData)
 		{
-            if (!IsMirageM(devInfo.SysObjectId) && MajorVer >= 5 && MinorVer >= 0)
+            if (!IsMirageM(devInfo.SysObjectId, ModelName) && MajorVer >= 5 && MinorVer >= 0)
             {
                 return GetActiveJobListOffset50(ref opData);
             }
@@ -2050,13 +2051,13 @@ namespace PSNv3
 		/// <returns>Acquisition result</returns>
         public int GetJobHistoryOffset(ref cGetJobhistoryListOPData opdata)
 		{
-            if (!IsMirageM(devInfo.SysObjectId) && MajorVer >= 5 && MinorVer >= 0)
+            if (!IsMirageM(devInfo.SysObjectId, ModelName) && MajorVer >= 5 && MinorVer >= 0)
             {
                 return GetJobHistoryOffset50(ref opdata);
             }
 			cGetJobhistoryListIPData ipData = new cGetJobhistoryListIPData();
 			long start = 1;
-			long length = historyJobInfoNum1;
+			long length = historyJobInfoNum;
 			ipData.JobType = eComJobType.ALL;
 			ipData.ObtainCondition.Type = eComObtainType.OFFSET;
 			ipData.ObtainCondition.OffsetRange.Start = start;
@@ -2094,7 +2095,7 @@ namespace PSNv3
 
             cGetJobhistoryListIPData ipData = new cGetJobhistoryListIPData();
             long start = 1;
-            long length = historyJobInfoNum1;
+            long length = historyJobInfoNum;
             ipData.JobType = eComJobType.ALL;
             ipData.ObtainCondition.Type = eComObtainType.OFFSET;
             ipData.ObtainCondition.OffsetRange.Start = start;
@@ -3715,6 +3716,7 @@ namespace PSNv3
 		{
 			//Acquire number of history and jobs to acquire defined 
             this.historyJobInfoNum1 = int.Parse(ConfigurationManager.AppSettings["HistoryJobNum"], System.Globalization.CultureInfo.InvariantCulture);
+            this.historyJobInfoNum = this.historyJobInfoNum1;
             this.activeJobInfoNum = int.Parse(ConfigurationManager.AppSettings["ActiveJobNum"], System.Globalization.CultureInfo.InvariantCulture);
 			//JobTraceTimeout
             this.jobTraceTimeout = short.Parse(ConfigurationManager.AppSettings["JobTraceTimeOut"], System.Globalization.CultureInfo.InvariantCulture);

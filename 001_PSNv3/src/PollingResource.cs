@@ -34,10 +34,9 @@ namespace PSNv3
         {
             cJobHistory jobHistory = new cJobHistory();
 
+            rwLockHistory.AcquireReaderLock(timeout);
             try
             {
-                rwLockHistory.AcquireReaderLock(timeout);
-
                 for (int i = 0; i < jobHistroyListPolling.JobhistoryList.ArraySize; ++i)
                 {
                     if (jobInfo.JobID != 0)
@@ -117,10 +116,9 @@ namespace PSNv3
         /// </summary>
         public void WriteHistory(cGetJobhistoryListOPData history)
         {
+            rwLockHistory.AcquireWriterLock(timeout);
             try
             {
-                rwLockHistory.AcquireWriterLock(timeout);
-
                 jobHistroyListPolling = history;
             }
             finally
@@ -137,10 +135,9 @@ namespace PSNv3
         {
             cJob jobInfoActive = new cJob();
 
+            rwLockList.AcquireReaderLock(timeout);
             try
             {
-                rwLockList.AcquireReaderLock(timeout);
-
                 for (int i = 0; i < activeJobListPolling.JobList.ArraySize; ++i)
                 {
                     if (jobInfo.JobID != 0)
@@ -177,10 +174,9 @@ namespace PSNv3
         {
             cJob jobInfoActive = new cJob();
 
+            rwLockList.AcquireReaderLock(timeout);
             try
             {
-                rwLockList.AcquireReaderLock(timeout);
-
                 for (int i = 0; i < activeJobListPolling.JobList.ArraySize; ++i)
                 {
                     if (jobInfo.JobID != 0)
@@ -253,10 +249,9 @@ namespace PSNv3
         /// </summary>
         public void WriteList(cGetJobListOPData list)
         {
+            rwLockList.AcquireWriterLock(timeout);
             try
             {
-                rwLockList.AcquireWriterLock(timeout);
-
                 activeJobListPolling = list;
             }
             finally

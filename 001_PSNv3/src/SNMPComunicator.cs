@@ -488,7 +488,8 @@ namespace PSNv3
                 timeout++;
 
                 // ジョブ情報監視スレッドのタイムアウト確認
-                if (this.timeoutNum < timeout)
+                // A job that ended on this pass has been reported already, and is not timed out.
+                if (loop && this.timeoutNum < timeout)
                 {
                     this.TimeoutSet(jobinfo);          // タイムアウトにセットする
                     this.PutJobInfo(jobinfo);
@@ -871,9 +872,12 @@ namespace PSNv3
                 jobinfo.OriginalNum = (int)DevJobData.DocPageNumbers;
             }
 
-            // Destination is copied even when empty here. The terminal cases below copy it only
-            // when non-empty, so an empty value here can still overwrite a known destination.
-            jobinfo.Destination = DevJobData.Destination;
+            // An empty destination from the device leaves a known one in place, as in the terminal
+            // cases below.
+            if (DevJobData.Destination != "")
+            {
+                jobinfo.Destination = DevJobData.Destination;
+            }
 
 
             switch (devstatus)

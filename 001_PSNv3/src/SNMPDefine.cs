@@ -31,7 +31,6 @@ namespace PSNv3
         public event ThreadEventHandler TimeOutEvent;
 
         private Hashtable threadList = new Hashtable();
-        private Queue idPool = new Queue();
         private int timeout;
         private object lockObj = new object();
        
@@ -63,12 +62,11 @@ namespace PSNv3
         {
             lock (lockObj)
             {
-                // Aborted threads stay in threadList; only EndThread and a finished wait remove
-                // entries.
                 foreach (Thread th in threadList.Values)
                 {
                     th.Abort();
                 }
+                threadList.Clear();
             }  
         }
 
@@ -89,13 +87,8 @@ namespace PSNv3
 
         public void StartNewTimeoutThread(int id)
         {
-            Thread th = new Thread(new ThreadStart(TimeOutMethod));
+            Thread th = new Thread(new ParameterizedThreadStart(TimeOutMethod));
             th.IsBackground = true;
-
-            lock (lockObj)
-            {
-                idPool.Enqueue(id);
-            }
 
             lock (lockObj)
             {
@@ -104,25 +97,15 @@ namespace PSNv3
                 threadList.Add(id, th);
             }
 
-            th.Start();
+            // Each waiter is handed the id it was started for.
+            th.Start(id);
         }
 
 
-        private void TimeOutMethod()
+        private void TimeOutMethod(object id)
         {
             TimeOutEventArgs args = new TimeOutEventArgs();
-            // -1 marks that no id was available; no event is raised for it.
-            args.id = -1;
-
-            lock (lockObj)
-            {
-                if (idPool.Count != 0)
-                {
-                    // Each waiter takes the oldest queued id, not necessarily the one it was
-                    // started for; ids are only matched to threads by arrival order in idPool.
-                    args.id = (int)idPool.Dequeue();
-                }
-            }
+            args.id = (int)id;
             
             // timeout is in milliseconds, as Thread.Sleep takes it; the wait happens outside the
             // lock so other jobs can be added or cancelled meanwhile.
@@ -139,7 +122,7 @@ namespace PSNv3
             // Copying the event to a local keeps a handler removed on another thread from becoming
             // null between the check and the call.
             ThreadEventHandler handler = this.TimeOutEvent;
-            if (args.id != -1 && handler != null)
+            if (handler != null)
                 handler(this, args);     
         }
 

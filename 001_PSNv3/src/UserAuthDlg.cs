@@ -344,7 +344,7 @@ namespace PSNv3
             }
             // On the first branch only the user password gets 64. The department password keeps
             // its designer limit, as it does on the last branch.
-            if (OpenAPIComunicator.IsMirageM(devInfo.SysObjectId))
+            if (OpenAPIComunicator.IsMirageM(devInfo.SysObjectId, devInfo.modelName))
             {
                 this.tb_UserPass.MaxLength = 64;
             }

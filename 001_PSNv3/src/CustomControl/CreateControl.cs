@@ -197,7 +197,10 @@ namespace PSNv3.CustomControl
             form.SuspendLayout();
 
             for (int j = 0; j < controlList.Count; j++)
+            {
                 form.Controls.Remove((System.Windows.Forms.UserControl)controlList[j]);
+                ((System.Windows.Forms.UserControl)controlList[j]).Dispose();
+            }
 
             form.ResumeLayout(false);
 
@@ -349,9 +352,9 @@ namespace PSNv3.CustomControl
                     string tzHour = ctrl.DateAndTimeControl.Value.TimeZone.Hour.ToString();
                     string tzMinute = ctrl.DateAndTimeControl.Value.TimeZone.Minute.ToString();
 
+                    // A negative zone hour already carries its sign; the minute takes it too.
                     if (tzHour.IndexOf("-", 0) != -1)
                     {
-                        tzHour = "-" + tzHour;
                         tzMinute = "-" + tzMinute;
                     }
 

@@ -433,6 +433,7 @@ namespace PSNv3.CustomControl
             DateAndTimeDlg DlgInst = new DateAndTimeDlg(controlValue.DateAndTimeControl, this);
             // Blocks until the dialog closes.
             DlgInst.ShowDialog();
+            DlgInst.Dispose();
         }
 
         public void SetStringToControl(string str)
@@ -605,7 +606,7 @@ namespace PSNv3.CustomControl
                         case (short)eMiddleServerElementDisplayType.kMiddleServerDisplayTypeDate_and_Time_and_timeZone:
 
                             timeString = dateTime.ToString("g");
-                            if (list.Length >= 6)
+                            if (list.Length >= 7)
                             {
                                 // A zone hour without "-" gets a "+", e.g. "9" is stored and shown
                                 // as "+9". GetControlValueList reads this sign back.

@@ -510,7 +510,7 @@ namespace PSNv3.Setting
             // MaxLength limits only typed input and is set before the values are loaded. Text
             // assigned in code is not truncated. The department password is widened only for API
             // major version 5 or later.
-            if( OpenAPIComunicator.IsMirageM( devInfo.SysObjectId ) )
+            if( OpenAPIComunicator.IsMirageM( devInfo.SysObjectId, devInfo.modelName ) )
             {
                 tb_UserPass.MaxLength = 64;
             }else if (devInfo.devComInstance.OAPIMajorVersion >= 5)
@@ -683,7 +683,8 @@ namespace PSNv3.Setting
                 MessageBoxButtons buttons = MessageBoxButtons.YesNo;
                 if( MessageBox.Show(msg,Form1.rs.GetString("ID_MessageTitle"),buttons) == DialogResult.No )
                 {
-                    // On No, nothing is written to devInfo.
+                    // On No, nothing is written to devInfo and the dialog stays open.
+                    this.DialogResult = DialogResult.None;
                     return;
                 }
             }

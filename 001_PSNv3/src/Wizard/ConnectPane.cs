@@ -55,7 +55,7 @@ namespace PSNv3.Wizard
         /// </summary>
         protected override void Dispose(Boolean disposing)
         {
-            // Only designer components are released here. CurrentBMP and g are disposed in
+            // Only designer components are released here. The frames and g are disposed in
             // ConnectPane_Closing.
             if (disposing && components != null)
             {
@@ -331,6 +331,7 @@ namespace PSNv3.Wizard
                         break;
                 }
                 g.DrawImage(CurrentBMP, 0, 0);
+                g.Dispose();
             }
             catch (System.Exception ex)
             {
@@ -438,6 +439,12 @@ namespace PSNv3.Wizard
             {
                 CLogWriter.WriteLog(ex.Message);
                 CLogWriter.WriteLog(ex.StackTrace);
+                // The wizard goes on to its error pane rather than waiting on this one.
+                IsConnecting = false;
+                controller.ConnectStatus = ConnectStatusType.NoExist;
+                controller.bType = eButtunType.Next;
+                if (this.IsHandleCreated)
+                    this.BeginInvoke(new CloseDialogDelegate(CloseDialog));
             }
         }
         private Boolean NeedAuthDlg()
@@ -641,9 +648,10 @@ namespace PSNv3.Wizard
         {
             try
             {
-                // The last drawn frame and the Graphics object are disposed here. An exception,
-                // such as when no frame was drawn yet, is only logged.
-                CurrentBMP.Dispose();
+                // The frames and the Graphics object are disposed here. An exception, such as when
+                // no frame was drawn yet, is only logged.
+                foreach (Bitmap frame in new Bitmap[] { i1, i2, i3, i4, i5, i6 })
+                    frame.Dispose();
                 g.Dispose();
             }
             catch (System.Exception ex)

@@ -476,7 +476,7 @@ namespace PSNv3.Wizard
       // Password length limit in characters: 64 for IsMirageM devices and for OpenAPI major
       // version 5 or later, otherwise 32. The department password limit is only raised for version
       // 5 or later.
-      if (OpenAPIComunicator.IsMirageM(devInfo.SysObjectId))
+      if (OpenAPIComunicator.IsMirageM(devInfo.SysObjectId, devInfo.modelName))
       {
         tb_UserPass.MaxLength = 64;
       }
