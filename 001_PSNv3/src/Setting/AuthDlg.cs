@@ -436,7 +436,6 @@ namespace PSNv3.Setting
 			// btn_OK
 			// 
 			resources.ApplyResources(this.btn_OK, "btn_OK");
-			this.btn_OK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.helpProvider1.SetHelpKeyword(this.btn_OK, resources.GetString("btn_OK.HelpKeyword"));
 			this.helpProvider1.SetHelpNavigator(this.btn_OK, ((System.Windows.Forms.HelpNavigator)(resources.GetObject("btn_OK.HelpNavigator"))));
 			this.helpProvider1.SetHelpString(this.btn_OK, resources.GetString("btn_OK.HelpString"));
@@ -684,7 +683,6 @@ namespace PSNv3.Setting
                 if( MessageBox.Show(msg,Form1.rs.GetString("ID_MessageTitle"),buttons) == DialogResult.No )
                 {
                     // On No, nothing is written to devInfo and the dialog stays open.
-                    this.DialogResult = DialogResult.None;
                     return;
                 }
             }
@@ -719,7 +717,7 @@ namespace PSNv3.Setting
                 devInfo.authServerName = combo_ServerName.Text;
                 devInfo.authServerIndex = 0;
             }
-
+            this.DialogResult = DialogResult.OK;
 
         }
 
