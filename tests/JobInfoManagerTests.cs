@@ -43,7 +43,7 @@ namespace PSNv3.Tests
             dev.devName = "JIM-Dev";
             bool created = false;
             JobInfo job = JobInfoManager.Instance.CreateJobInfo(dev, "jim-2", ref created);
-            string file = Path.Combine(Path.GetDirectoryName(typeof(JobInfoManager).Assembly.Location), "TorbeRixH.xml");
+            string file = Path.Combine(TestEnv.ProgramDir, "TorbeRixH.xml");
             string saved = File.ReadAllText(file);
             try
             {
