@@ -84,8 +84,7 @@ namespace jp.dradevio.BT.PSN.PSRcvr
 		    	{
 		    		// A failed native call ends the enumeration but keeps the printers already
 		    		// collected.
-		    		Object o = arrayList.ToArray( typeof( DpPrinterInfo ) );  
-					return( DpPrinterInfo[] )o;
+					return( DpPrinterInfo[] )arrayList.ToArray( typeof( DpPrinterInfo ) );
 		    	}
 		    	
 		    	DpPrinterInfo Info = new DpPrinterInfo();
@@ -99,8 +98,7 @@ namespace jp.dradevio.BT.PSN.PSRcvr
 				arrayList.Add( Info ); 
 			}
 			
-			Object o1 = arrayList.ToArray( typeof( DpPrinterInfo ) );  
-			return( DpPrinterInfo[] )o1;
+			return( DpPrinterInfo[] )arrayList.ToArray( typeof( DpPrinterInfo ) );
 		}
 	}
 }
