@@ -112,14 +112,14 @@ namespace PSNv3
                 // Stops the document from resolving external DTDs or entities.
                 doc.XmlResolver = null;
                 doc.Load(filepath);
-                XmlNode Menu = doc.DocumentElement;
+                XmlNode root = doc.DocumentElement;
                 // Fields are read in order, and a missing attribute or unparsable value throws.
                 // Fields already read keep their file values, and the rest keep their initial
                 // defaults.
-                topMost = Boolean.Parse(Menu.Attributes["TopMost"].Value.ToString());
-                popup = Boolean.Parse(Menu.Attributes["Popup"].Value.ToString());
-                beep = Boolean.Parse(Menu.Attributes["Beep"].Value.ToString());
-                soundFilePath = Menu.Attributes["SoundFilePath"].Value.ToString();
+                topMost = Boolean.Parse(root.Attributes["TopMost"].Value.ToString());
+                popup = Boolean.Parse(root.Attributes["Popup"].Value.ToString());
+                beep = Boolean.Parse(root.Attributes["Beep"].Value.ToString());
+                soundFilePath = root.Attributes["SoundFilePath"].Value.ToString();
             }
             catch
             {
@@ -137,11 +137,11 @@ namespace PSNv3
                 doc = new XmlDocument();
                 doc.XmlResolver = null;
                 doc.Load(filepath);
-                XmlNode Menu = doc.DocumentElement;
-                Menu.Attributes["TopMost"].Value = topMost.ToString();
-                Menu.Attributes["Popup"].Value = popup.ToString();
-                Menu.Attributes["Beep"].Value = beep.ToString();
-                Menu.Attributes["SoundFilePath"].Value = soundFilePath;
+                XmlNode root = doc.DocumentElement;
+                root.Attributes["TopMost"].Value = topMost.ToString();
+                root.Attributes["Popup"].Value = popup.ToString();
+                root.Attributes["Beep"].Value = beep.ToString();
+                root.Attributes["SoundFilePath"].Value = soundFilePath;
                 doc.Save(filepath);
             }
             catch

@@ -420,14 +420,14 @@ namespace PSNv3
 		/// check the dependent files of each driver
 		/// </summary>
 		/// <param name="pDriverInfo"></param>
-		/// <param name="temp2"></param>
+		/// <param name="driverNum"></param>
 		/// <param name="driverList"></param>
-		private void CheckDriver( IntPtr pDriverInfo, uint temp2, ref ArrayList driverList )
+		private void CheckDriver( IntPtr pDriverInfo, uint driverNum, ref ArrayList driverList )
 		{
-			DRIVER_INFO_3[] DriverInfo = new DRIVER_INFO_3[(int)temp2];
+			DRIVER_INFO_3[] DriverInfo = new DRIVER_INFO_3[(int)driverNum];
 			string check;
 			IntPtr pDataFile = IntPtr.Zero;
-			for ( int i=0; i<temp2; i++ )
+			for ( int i=0; i<driverNum; i++ )
 			{
 				DriverInfo[i] = new DRIVER_INFO_3();
 				DriverInfo[i] = (DRIVER_INFO_3)Marshal.PtrToStructure( pDriverInfo, typeof(DRIVER_INFO_3) );
@@ -466,9 +466,9 @@ namespace PSNv3
 			bool flag = false;
 			string temp = "\\";
 			char[] parse = temp.ToCharArray();
-			string[] temp2 = dllPath.Split( parse ); 
-			int len = temp2.Length;
-			string fileName = temp2[len-1];
+			string[] pathParts = dllPath.Split( parse ); 
+			int len = pathParts.Length;
+			string fileName = pathParts[len-1];
 
 			int offset = 0;
 			int currentOffset = 0;
@@ -490,20 +490,20 @@ namespace PSNv3
 				offset = currentOffset+1;
 			}
 
-			int xnum;
-			string x;
-			string y;
+			int starPos;
+			string prefix;
+			string suffix;
 			foreach( string s in list )
 			{
 				// *Item
-				xnum = s.IndexOf( "*" );
+				starPos = s.IndexOf( "*" );
 				len = s.Length;
-				x = s.Substring( 0, xnum );
-				y = s.Substring( xnum+1, s.Length - (xnum+1) );
+				prefix = s.Substring( 0, starPos );
+				suffix = s.Substring( starPos+1, s.Length - (starPos+1) );
 				// A file name shorter than the pattern's two ends cannot match it.
-				if( fileName.Length >= x.Length + y.Length &&
-					string.Compare( x, fileName.Substring( 0, xnum ), true ) == 0 &&
-					string.Compare( y, fileName.Substring( fileName.Length - y.Length, y.Length ), true ) == 0 )
+				if( fileName.Length >= prefix.Length + suffix.Length &&
+					string.Compare( prefix, fileName.Substring( 0, starPos ), true ) == 0 &&
+					string.Compare( suffix, fileName.Substring( fileName.Length - suffix.Length, suffix.Length ), true ) == 0 )
 				{
 					flag = true;
 				}
@@ -675,15 +675,15 @@ namespace PSNv3
 			string UIReqUserName = System.Environment.UserName;	// userName	
 			string _dirPath = System.Environment.GetFolderPath( System.Environment.SpecialFolder.CommonApplicationData ) + PSDPPath;
 			// get information of PSDP printer
-			DpPrinterInfo[] sc = PsnDpHandler.GetDpPrinters( _dirPath, UIReqUserName, true );
+			DpPrinterInfo[] dpPrinters = PsnDpHandler.GetDpPrinters( _dirPath, UIReqUserName, true );
 			// for storing
-			for(int i = 0; i < sc.Length; i++)
+			for(int i = 0; i < dpPrinters.Length; i++)
 			{
-				PrnInfo x = new PrnInfo();
-				x.prnAddress = sc[i].printeraddress;
-				x.prnName = sc[i].devicename;
-				x.isPSDPPrinter = true;
-				list.Add( x );
+				PrnInfo prnInfo = new PrnInfo();
+				prnInfo.prnAddress = dpPrinters[i].printeraddress;
+				prnInfo.prnName = dpPrinters[i].devicename;
+				prnInfo.isPSDPPrinter = true;
+				list.Add( prnInfo );
 				finishFlag = true;
 			}
 			return finishFlag;
@@ -708,15 +708,15 @@ namespace PSNv3
                 foreach (string devName in dirs)
                 {
                     // get information of PSDP printer
-                    DpPrinterInfo[] sc = PsnDpHandler.GetDpPrinters(devName, UIReqUserName, true);
+                    DpPrinterInfo[] dpPrinters = PsnDpHandler.GetDpPrinters(devName, UIReqUserName, true);
                     // for storing
-                    for (int i = 0; i < sc.Length; i++)
+                    for (int i = 0; i < dpPrinters.Length; i++)
                     {
-                        PrnInfo x = new PrnInfo();
-                        x.prnAddress = sc[i].printeraddress;
-                        x.prnName = sc[i].devicename;
-                        x.isPSDPPrinter = true;
-                        list.Add(x);
+                        PrnInfo prnInfo = new PrnInfo();
+                        prnInfo.prnAddress = dpPrinters[i].printeraddress;
+                        prnInfo.prnName = dpPrinters[i].devicename;
+                        prnInfo.isPSDPPrinter = true;
+                        list.Add(prnInfo);
                         finishFlag = true;
                     }
                 }
@@ -1038,13 +1038,13 @@ namespace PSNv3
 		
 		public void GetDevInfoListSameAddressAndUserName( string devname, ref ArrayList list )
 		{
-			DevInfo x = GetRegDevInfoFromDevName( devname );
-			if ( x == null )
+			DevInfo baseInfo = GetRegDevInfoFromDevName( devname );
+			if ( baseInfo == null )
 				return;
 			
 			foreach ( DevInfo dev in RegisteredDevInfoList.Values )
 			{
-				if ( dev.devAddress == x.devAddress && dev.userName == x.userName )
+				if ( dev.devAddress == baseInfo.devAddress && dev.userName == baseInfo.userName )
 				{
 					list.Add( dev );
 				}
@@ -1053,7 +1053,7 @@ namespace PSNv3
 	
         public string EncryptString(string str, string key)
         {
-            byte[] keyByte = System.Text.Encoding.UTF8.GetBytes(str);
+            byte[] strBytes = System.Text.Encoding.UTF8.GetBytes(str);
 
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
             byte[] bKey = System.Text.Encoding.UTF8.GetBytes(key);
@@ -1063,7 +1063,7 @@ namespace PSNv3
             MemoryStream ms = new MemoryStream();
             ICryptoTransform encStream = des.CreateEncryptor();
             CryptoStream cs = new CryptoStream(ms, encStream, CryptoStreamMode.Write);
-            cs.Write(keyByte, 0, keyByte.Length);
+            cs.Write(strBytes, 0, strBytes.Length);
             cs.FlushFinalBlock();
             byte[] encrypted = ms.ToArray();
             cs.Close();
@@ -1549,7 +1549,7 @@ namespace PSNv3
 			devinfo.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Id = node.Attributes[_ID_ATTRIBUTE].Value;
 			//get attributes
 			devinfo.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Message = node.Attributes[_MESSAGE_ATTRIBUTE].Value;
-			devinfo.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Type = (short)short.Parse( node.Attributes[ _TYPE_ATTRIBUTE ].Value );
+			devinfo.MiddleServerInfo.GetMiddleServerInf.ScreenInf.Type = short.Parse( node.Attributes[ _TYPE_ATTRIBUTE ].Value );
 
 			//get AuthenticationInfo
 			if( node.HasChildNodes )
@@ -1655,8 +1655,7 @@ namespace PSNv3
 		private byte ConvertControlTypeToByte( string s )
 		{
 			byte ret = 0;
-			string st = s;
-			switch( st )
+			switch( s )
 			{
 				case "String"		:	ret = 1;	break;
 				case "Numeric"		:	ret = 2;	break;
@@ -1682,7 +1681,7 @@ namespace PSNv3
 			XmlNode childNode = node.FirstChild;
 			DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringInputControl strCon = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringInputControl();
 
-				strCon.Value = (string)childNode.Attributes[  _VALUE_ATTRIBUTE  ].Value ;
+				strCon.Value = childNode.Attributes[  _VALUE_ATTRIBUTE  ].Value ;
 				strCon.DisplayType = short.Parse( childNode.Attributes[ _DISPLAYTYPE_ATTRIBUTE ].Value );
 				strCon.KeyBoardType = short.Parse( childNode.Attributes[ _KEYBORD_ATTRIBUTE ].Value );
 				strCon.Min = short.Parse( childNode.Attributes[ _MIN_ATTRIBUTE ].Value );
@@ -1700,7 +1699,7 @@ namespace PSNv3
 			XmlNode childNode = node.FirstChild;
 			DRADEVIO.OpenApiSDKv3.Outer.Struct.cTextControl text = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cTextControl();
 
-				text.Value = (string)childNode.Attributes[ _VALUE_ATTRIBUTE ].Value;
+				text.Value = childNode.Attributes[ _VALUE_ATTRIBUTE ].Value;
 
 			ctrlInf.TextControl = text;
 		}
@@ -1715,7 +1714,7 @@ namespace PSNv3
 			XmlNode childNode = node.FirstChild;
 			DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringControl searchS = new DRADEVIO.OpenApiSDKv3.Outer.Struct.cStringControl();
 
-				searchS.Value = (string)childNode.Attributes[ _VALUE_ATTRIBUTE ].Value;
+				searchS.Value = childNode.Attributes[ _VALUE_ATTRIBUTE ].Value;
 				searchS.KeyBoardType = short.Parse( childNode.Attributes[ _KEYBORD_ATTRIBUTE ].Value );
 				searchS.Min = short.Parse( childNode.Attributes[ _MIN_ATTRIBUTE ].Value );
 				searchS.Max = short.Parse( childNode.Attributes[ _MAX_ATTRIBUTE ].Value );
@@ -1735,8 +1734,8 @@ namespace PSNv3
 
 				numCon.Value = long.Parse( childNode.Attributes[ _VALUE_ATTRIBUTE ].Value );
 				numCon.DisplayType = short.Parse( childNode.Attributes[ _DISPLAYTYPE_ATTRIBUTE ].Value );
-				numCon.Min = (long)long.Parse( childNode.Attributes[ _MIN_ATTRIBUTE ].Value );
-				numCon.Max = (long)long.Parse( childNode.Attributes[ _MAX_ATTRIBUTE ].Value );
+				numCon.Min = long.Parse( childNode.Attributes[ _MIN_ATTRIBUTE ].Value );
+				numCon.Max = long.Parse( childNode.Attributes[ _MAX_ATTRIBUTE ].Value );
 
 			ctrlInf.NumericControl = numCon;	
 		}
