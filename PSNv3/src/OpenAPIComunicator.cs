@@ -41,7 +41,7 @@ namespace PSNv3
 
         private int activeJobInfoNum;
         private int historyJobInfoNum;
-        private int historyJobInfoNum1;
+        private int defaultHistoryJobInfoNum;
         private short jobTraceTimeout;
         private int MajorVer = 0;
         private int MinorVer = 0;
@@ -51,11 +51,11 @@ namespace PSNv3
         private string XMLPPDevPath;
         private string XMLPPDevProductNamePath;
 
-        //"MIVALOR.xml Version Information"
+        //"KMPSNOAPIVER.xml Version Information"
 		private readonly string _XMLFILWNAME = "KMPSNOAPIVER.xml";
-        //"MIVALOR.xml Version Information"
+        //"KMPSNPPDEV.xml PP devices"
         private readonly string _XMLPPDEVNAME = "KMPSNPPDEV.xml";
-        //"MIVALOR.xml Version Information"
+        //"PPProductName.xml PP device product names"
         private readonly string _XMLPPDEVPRODUCTNAME = "PPProductName.xml";
 
         private static List<string> arIsMirageMDev = new List<string>();
@@ -182,7 +182,7 @@ namespace PSNv3
 
 
                 // Check if the port number is in use
-                if (IsPortAvailable1(m_lJobTracePort)) break;
+                if (IsPortAvailable(m_lJobTracePort)) break;
             }
 
             while (true)
@@ -190,7 +190,7 @@ namespace PSNv3
                 m_lJobIDPort= m_lJobIDPortTracker++;
 
                 // Check if the port number is in use
-                if (IsPortAvailable1(m_lJobIDPort)) break;
+                if (IsPortAvailable(m_lJobIDPort)) break;
             }
 
             // Load Xml
@@ -215,7 +215,7 @@ namespace PSNv3
         /// <summary>
         ///Add Port no here to check if is use by other Apps
         /// </summary>
-        private bool IsPortAvailable1(int port)
+        private bool IsPortAvailable(int port)
         {
             // Evaluate current system tcp connections. This is the same information provided
             // by the netstat command line application, just in .Net strongly-typed object
@@ -377,8 +377,7 @@ namespace PSNv3
 			if (status == CConstDefine.FALSE)
 			{
 
-				int changeDevStatus = devStatus;
-				switch (changeDevStatus)
+				switch (devStatus)
 				{
 					case 4:
 						break;
@@ -1522,9 +1521,9 @@ namespace PSNv3
                 List<cJob> ActiveJobListPara = new List<cJob>();
                 foreach (eComJobType type in jobType)
                 {
-                    cGetJobListOPData opDat1 = new cGetJobListOPData();
+                    cGetJobListOPData typeOpData = new cGetJobListOPData();
                     ipData.JobType = type;
-                    if (SDKv3.Get_Job_List(ipData, ref opDat1, ref statusCode) == CConstDefine.FALSE)
+                    if (SDKv3.Get_Job_List(ipData, ref typeOpData, ref statusCode) == CConstDefine.FALSE)
                     {
                         status = Form1.CMD_ERR;
                     }
@@ -1533,10 +1532,10 @@ namespace PSNv3
                         status = Form1.CMD_SUCCESS;
 
                         int index = 0;
-                        foreach (cJob job in opDat1.JobList.Job)
+                        foreach (cJob job in typeOpData.JobList.Job)
                         {
-                            ActiveJobList.Add(opDat1.JobList.Job[index]);
-                            ActiveJobListPara.Add(opDat1.JobParaInf.Job[index]);
+                            ActiveJobList.Add(typeOpData.JobList.Job[index]);
+                            ActiveJobListPara.Add(typeOpData.JobParaInf.Job[index]);
                             index++;
                         }
                         
@@ -2130,10 +2129,10 @@ namespace PSNv3
                 List<cJobHistory> HistoryJobListPara = new List<cJobHistory>();
                 foreach (eComJobType type in jobType)
                 {
-                    cGetJobhistoryListOPData opDat1 = new cGetJobhistoryListOPData();
+                    cGetJobhistoryListOPData typeOpData = new cGetJobhistoryListOPData();
                     ipData.JobType = type;
 
-                    if (SDKv3.Get_Job_historyList(ipData, ref opDat1, ref statusCode) == CConstDefine.FALSE)
+                    if (SDKv3.Get_Job_historyList(ipData, ref typeOpData, ref statusCode) == CConstDefine.FALSE)
                     {
                         status = Form1.CMD_ERR;
                     }
@@ -2141,10 +2140,10 @@ namespace PSNv3
                     {
                         status = Form1.CMD_SUCCESS;
                         int index = 0;
-                        foreach (cJobHistory history in opDat1.JobhistoryList.JobHistory)
+                        foreach (cJobHistory history in typeOpData.JobhistoryList.JobHistory)
                         {
-                            HistoryJobList.Add(opDat1.JobhistoryList.JobHistory[index]);
-                            HistoryJobListPara.Add(opDat1.JobhistoryParaInf.JobHistory[index]);
+                            HistoryJobList.Add(typeOpData.JobhistoryList.JobHistory[index]);
+                            HistoryJobListPara.Add(typeOpData.JobhistoryParaInf.JobHistory[index]);
                             index++;
                         }
                     }
@@ -2349,20 +2348,20 @@ namespace PSNv3
         private bool NotifyErrorStatus(JobInfo jobInfo)
 		{
 			bool result = false;
-			cGetJobStatusOPData consumableInfo = new cGetJobStatusOPData();
+			cGetJobStatusOPData jobStatusData = new cGetJobStatusOPData();
 			CLogWriter.WriteLog(": JobID:" + jobInfo.JobID.ToString() + "DriverID:" + jobInfo.DriverJobID);
             // for timing problem with trace and get job status
             // based on the job we are getting also limited the retry count to three
             for (int index = 0; index < 3; ++index)
             {
-                if (GetJobStatus(jobInfo, ref consumableInfo))
+                if (GetJobStatus(jobInfo, ref jobStatusData))
                 {
                      CLogWriter.WriteLog("NotifyErrorStatus GetJobStatus retruned TRUE: JobID:" + jobInfo.JobID.ToString() + "DriverID:" + jobInfo.DriverJobID);
-                      if (consumableInfo.JobStatus.JobStatus.Status == eComJobStatus.ERROR || consumableInfo.JobStatus.JobStatus.Status == eComJobStatus.CHECK_JOB)
+                      if (jobStatusData.JobStatus.JobStatus.Status == eComJobStatus.ERROR || jobStatusData.JobStatus.JobStatus.Status == eComJobStatus.CHECK_JOB)
                       {
-                          SetJobInfoDataERROR(jobInfo, consumableInfo);
-                          if (consumableInfo.JobStatusParaInf.JobStatus.JobDetail == eJobStatusDetail.Unidentified
-                              || consumableInfo.JobStatus.JobStatus.JobDetail == eJobStatusDetail.Unidentified)
+                          SetJobInfoDataERROR(jobInfo, jobStatusData);
+                          if (jobStatusData.JobStatusParaInf.JobStatus.JobDetail == eJobStatusDetail.Unidentified
+                              || jobStatusData.JobStatus.JobStatus.JobDetail == eJobStatusDetail.Unidentified)
                           {
                               jobInfo.MessageID = GetDeviceErrorDetail();
                           }
@@ -2370,7 +2369,7 @@ namespace PSNv3
                           result = true;
                           break;
                       }
-                      else if (consumableInfo.JobStatus.JobStatus.Status == eComJobStatus.Receiving)
+                      else if (jobStatusData.JobStatus.JobStatus.Status == eComJobStatus.Receiving)
                       {
                           CLogWriter.WriteLog("NotifyErrorStatus GetJobStatus retruned TRUE NO Receiving scanning: JobID:" + jobInfo.JobID.ToString() + "DriverID:" + jobInfo.DriverJobID);
                           System.Threading.Thread.Sleep(500);
@@ -2439,11 +2438,11 @@ namespace PSNv3
 			cGetJobhistoryListOPData history = new cGetJobhistoryListOPData();
             if (jobInfo.ResumeFlag == true)
             {
-                historyJobInfoNum = historyJobInfoNum1 * 2;
+                historyJobInfoNum = defaultHistoryJobInfoNum * 2;
             }
             else
             {
-                historyJobInfoNum = historyJobInfoNum1;
+                historyJobInfoNum = defaultHistoryJobInfoNum;
             }
 
 			// In the job trace decided to fail temporarily can not acquire history
@@ -3710,13 +3709,13 @@ namespace PSNv3
 
         /// <summary>
         /// Define a value for default
-        /// Get value form KMPSNO.config
+        /// Get value from App.config
         /// </summary>
 		private void SetDefineValue()
 		{
 			//Acquire number of history and jobs to acquire defined 
-            this.historyJobInfoNum1 = int.Parse(ConfigurationManager.AppSettings["HistoryJobNum"], System.Globalization.CultureInfo.InvariantCulture);
-            this.historyJobInfoNum = this.historyJobInfoNum1;
+            this.defaultHistoryJobInfoNum = int.Parse(ConfigurationManager.AppSettings["HistoryJobNum"], System.Globalization.CultureInfo.InvariantCulture);
+            this.historyJobInfoNum = this.defaultHistoryJobInfoNum;
             this.activeJobInfoNum = int.Parse(ConfigurationManager.AppSettings["ActiveJobNum"], System.Globalization.CultureInfo.InvariantCulture);
 			//JobTraceTimeout
             this.jobTraceTimeout = short.Parse(ConfigurationManager.AppSettings["JobTraceTimeOut"], System.Globalization.CultureInfo.InvariantCulture);
@@ -3729,7 +3728,7 @@ namespace PSNv3
 		}
 
         /// <summary>
-        ///  MIVALOR.xml for open api ver
+        ///  KMPSNOAPIVER.xml for open api ver
         /// </summary>
         private void LoadConnectVersion(ref cConnectVersionList verList)
         {
@@ -3770,7 +3769,7 @@ namespace PSNv3
 
 
         /// <summary>
-        ///  MIVALOR.xml for pp devices
+        ///  KMPSNPPDEV.xml for pp devices
         /// Load from xml the device property for IsMirageM
         /// </summary>
         private void LoadIsMirageMDevs()
