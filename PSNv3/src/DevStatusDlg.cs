@@ -429,8 +429,7 @@ namespace PSNv3
 	else
 	{
 	  // The timer already exists, so only one extra poll runs now; the state argument is ignored.
-	  object o = new object(); 
-	  GetDevStatusThread(o);
+	  GetDevStatusThread(new object());
 	}
       }
     }

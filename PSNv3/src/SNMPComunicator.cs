@@ -360,7 +360,7 @@ namespace PSNv3
             {
                 // Monitor is reentrant, so Polling can call this while it already holds lockObje
                 // without deadlocking.
-                Monitor.Enter(this.lockObje = lockObje, ref lockTaken);
+                Monitor.Enter(this.lockObje, ref lockTaken);
                 if (this.needMonitorJobList.Count != 0)
                 {
                     ret = true;
@@ -719,7 +719,7 @@ namespace PSNv3
             bool lockTaken = false;
             try
             {
-                Monitor.Enter(this.lockObje = lockObje, ref lockTaken);
+                Monitor.Enter(this.lockObje, ref lockTaken);
                 // Keyed by DriverJobID, so registering the same job twice keeps only the first
                 // JobInfo.
                 if (!this.needMonitorJobList.ContainsKey(jobinfo.DriverJobID))
@@ -745,7 +745,7 @@ namespace PSNv3
             bool lockTaken = false;
             try
             {
-                Monitor.Enter(this.lockObje = lockObje, ref lockTaken);
+                Monitor.Enter(this.lockObje, ref lockTaken);
                 // Removing an ID that is not present does nothing, so the several exit paths of a
                 // watcher can each call this safely.
                 if (this.needMonitorJobList.ContainsKey(jobinfo.DriverJobID))
@@ -770,7 +770,7 @@ namespace PSNv3
             bool lockTaken = false;
             try
             {
-                Monitor.Enter(this.lockObje = lockObje, ref lockTaken);
+                Monitor.Enter(this.lockObje, ref lockTaken);
                 // OpenAPIジョブ監視スレッドリストから削除
                 this.needMonitorJobList.Clear();
             }
@@ -799,7 +799,7 @@ namespace PSNv3
         {
             // Any unlisted device type is reported as Print.
             eJobType eType = eJobType.Print;
-            switch ((uint)type)
+            switch (type)
             {
                 // Proof-and-print also maps to Print, so the job type alone cannot tell it apart
                 // from a normal print.
