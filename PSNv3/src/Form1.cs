@@ -1158,7 +1158,7 @@ namespace PSNv3
             }
             switch ((int)state)
             {
-                case 0:
+                case (int)eJobStatus.Complete:
                 {
                     if (notifyIcon1.Icon == appIcon)
                         notifyIcon1.Icon = complete16;
@@ -1166,7 +1166,7 @@ namespace PSNv3
                         notifyIcon1.Icon = appIcon;
                     break;
                 }
-                case 1:
+                case (int)eJobStatus.Alert:
                 {
                     if (notifyIcon1.Icon == appIcon)
                         notifyIcon1.Icon = alert16;
@@ -1174,7 +1174,7 @@ namespace PSNv3
                         notifyIcon1.Icon = appIcon;
                     break;
                 }
-                case 2:
+                case (int)eJobStatus.Abort:
                 {
                     if (notifyIcon1.Icon == appIcon)
                         notifyIcon1.Icon = abort16;

@@ -185,7 +185,7 @@ namespace PSNv3
 							// The flag value 0x0001 is SND_ASYNC, so the sound plays without
 							// blocking this receiver loop; with 0 (SND_SYNC) the next status would
 							// wait until playback ends.
-							JobMonitor.PlaySound(AppConfig.Instance.SoundFilePath, IntPtr.Zero, 0x0001);
+							JobMonitor.PlaySound(AppConfig.Instance.SoundFilePath, IntPtr.Zero, SND_ASYNC);
 						}
 
 						// Abort and Complete are final, so the job leaves the monitored list; when

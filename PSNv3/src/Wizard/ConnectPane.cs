@@ -624,7 +624,7 @@ namespace PSNv3.Wizard
                 Int32 loginError = this.devInfo.devComInstance.Login();
                 // Only a return value of 1 counts as success. Any other value, or an exception,
                 // counts as a failed login.
-                if (loginError == 1)
+                if (loginError == Form1.CERR_SUCCESS)
                 {
                     return true;
                 }
