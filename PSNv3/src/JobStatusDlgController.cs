@@ -96,17 +96,17 @@ namespace PSNv3
 			// list changes. It runs before the lock is taken, since the UI thread takes the lock
 			// itself when it pages. BeginInvoke then shows the new one without holding the lock
 			// until it appears.
-			Form1.instance.Invoke( new CloseJSDlg(CloseTest));
+			Form1.instance.Invoke( new CloseJSDlg(CloseDlg));
 			lock(lockObje){
 				
 				latestJobInfo = jobinfo;
 				AddPageList(jobinfo);
 				object[] obj = new object[1] {jobinfo};
-				Form1.instance.BeginInvoke( new ShowJSDlg(ShowTest), obj );
+				Form1.instance.BeginInvoke( new ShowJSDlg(ShowDlg), obj );
 			}
 		}
 
-		private void ShowTest(JobInfo jobinfo)
+		private void ShowDlg(JobInfo jobinfo)
 		{
 
 			currentDlg = CreateInstance(jobinfo.JobStatus, jobinfo.strJobStatus, jobinfo);
@@ -114,7 +114,7 @@ namespace PSNv3
 			
 		}
 
-		private void CloseTest()
+		private void CloseDlg()
 		{
 			if (currentDlg != null && !currentDlg.IsDisposed)
 			{
@@ -139,12 +139,12 @@ namespace PSNv3
 		        if(currentDlg != null && !currentDlg.IsDisposed)
 		        {
 					//表示中
-					bool t = currentDlg.TopMost;
+					bool topMost = currentDlg.TopMost;
 					// Toggling TopMost brings an open dialog to the front, then restores its
 					// previous setting.
 					currentDlg.TopMost = true;
 					currentDlg.Activate();
-					currentDlg.TopMost = t;
+					currentDlg.TopMost = topMost;
 					
 					Viewing = false;
 					return;

@@ -271,11 +271,11 @@ namespace PSNv3.CustomControl
 
                 for (int n = 0; n < arrayMax; n++)
                 {
-                    cMiddleServerControl mCIn = msaOPData.GetMiddleServerInf.MiddleServerList.MiddleServerControl[n];
+                    cMiddleServerControl controlValue = msaOPData.GetMiddleServerInf.MiddleServerList.MiddleServerControl[n];
 
-                    if (mCIn.UsageType == (short)eMiddleServerElementUsageType.kMiddleServerElementCustomValue)
+                    if (controlValue.UsageType == (short)eMiddleServerElementUsageType.kMiddleServerElementCustomValue)
                     {
-                        valueList[c_controlIndex] = GetDefaultControlValueList(mCIn);
+                        valueList[c_controlIndex] = GetDefaultControlValueList(controlValue);
 
                         if (c_controlIndex < arrayMax)
                             c_controlIndex++;

@@ -328,34 +328,34 @@ namespace PSNv3.CustomControl
                 string timeZoneMinute = "00";
 
 
-                cDateAndTime m_DateAndTime = controlValue.DateAndTimeControl.Value;
+                cDateAndTime deviceValue = controlValue.DateAndTimeControl.Value;
 
               
 
                 // 00年1月1日0時0分でも表示OK
-                if (m_DateAndTime.Year > 0 && m_DateAndTime.Year <= 9999)
+                if (deviceValue.Year > 0 && deviceValue.Year <= 9999)
                 {
-                    year = m_DateAndTime.Year;
+                    year = deviceValue.Year;
                 }
 
-                if (m_DateAndTime.Month > 0 && m_DateAndTime.Month <= 12)
+                if (deviceValue.Month > 0 && deviceValue.Month <= 12)
                 {
-                    month = m_DateAndTime.Month;
+                    month = deviceValue.Month;
                 }
 
-                if (m_DateAndTime.Day > 0 && m_DateAndTime.Day <= 31)
+                if (deviceValue.Day > 0 && deviceValue.Day <= 31)
                 {
-                    day = m_DateAndTime.Day;
+                    day = deviceValue.Day;
                 }
 
-                if (m_DateAndTime.Hour >= 0 && m_DateAndTime.Hour <= 24)
+                if (deviceValue.Hour >= 0 && deviceValue.Hour <= 24)
                 {
-                    hour = m_DateAndTime.Hour;
+                    hour = deviceValue.Hour;
                 }
 
-                if (m_DateAndTime.Minute >= 0 && m_DateAndTime.Minute <= 60)
+                if (deviceValue.Minute >= 0 && deviceValue.Minute <= 60)
                 {
-                    minute = m_DateAndTime.Minute;
+                    minute = deviceValue.Minute;
                 }
 
                 DateTime dateTime = new DateTime(year, month, day, hour, minute, 0);
@@ -378,16 +378,16 @@ namespace PSNv3.CustomControl
 
                     case (short)eMiddleServerElementDisplayType.kMiddleServerDisplayTypeDate_and_Time_and_timeZone:
 
-                        if (m_DateAndTime.TimeZone.Hour > 0 && m_DateAndTime.TimeZone.Hour <= 12)
+                        if (deviceValue.TimeZone.Hour > 0 && deviceValue.TimeZone.Hour <= 12)
                         {
-                            timeZoneHour = "+" + m_DateAndTime.TimeZone.Hour.ToString();
+                            timeZoneHour = "+" + deviceValue.TimeZone.Hour.ToString();
                         }
-                        else if (m_DateAndTime.TimeZone.Hour >= -12)
+                        else if (deviceValue.TimeZone.Hour >= -12)
                         {
-                            timeZoneHour = m_DateAndTime.TimeZone.Hour.ToString();
+                            timeZoneHour = deviceValue.TimeZone.Hour.ToString();
                         }
 
-                        if (m_DateAndTime.TimeZone.Minute != 0)
+                        if (deviceValue.TimeZone.Minute != 0)
                         {
                             timeZoneMinute = "30";
                         }

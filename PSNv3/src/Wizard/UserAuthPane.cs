@@ -600,8 +600,8 @@ namespace PSNv3.Wizard
       Boolean ret = false;
       // Encoding.Default is the system ANSI code page, so the 64 limit is counted in bytes: for
       // example, multibyte characters can reach it with fewer than 64 characters.
-      System.Text.Encoding u8 = System.Text.Encoding.Default;
-      if (u8.GetByteCount(str) > 64)
+      System.Text.Encoding encoding = System.Text.Encoding.Default;
+      if (encoding.GetByteCount(str) > 64)
       {
         ret = true;
       }
