@@ -84,9 +84,9 @@ namespace PSNv3
 			DevInfo devinfo = devInfoManager.GetRegDevInfoFromPrnName(e.PrinterName);
 			if (devinfo != null)
 			{
-				// Login error code 2 stops monitoring for this printer; the user is told and no
+				// CERR_LOGIN_NOAUTHED stops monitoring for this printer; the user is told and no
 				// job record is created.
-				if (devinfo.devComInstance.CheckLoginError() == 2)
+				if (devinfo.devComInstance.CheckLoginError() == Form1.CERR_LOGIN_NOAUTHED)
 				{
 					string msg = Form1.rs.GetString("ID_M_LoginErrorMonitorFail");
 					msg = msg.Replace("##DEVNAME##", devinfo.devName);

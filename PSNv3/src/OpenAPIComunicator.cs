@@ -3539,7 +3539,7 @@ namespace PSNv3
 					}
 					else
 					{
-						if((int)jobinfo.JobType == 0 || jobinfo.JobID == 0){jobinfo.Display = false;}
+						if(jobinfo.JobType == eJobType.Unknown || jobinfo.JobID == 0){jobinfo.Display = false;}
 
 						if(jobinfo.JobType != eJobType.Copy){
 							if(jobinfo.DocName == "" || jobinfo.DocName == "Unknown"){jobinfo.Display = false;}
