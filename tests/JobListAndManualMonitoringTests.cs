@@ -1,10 +1,12 @@
 using System;
+using System.Collections;
 using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -24,10 +26,12 @@ namespace PSNv3.Tests
         /// name (the job file beside the program keeps the jobs of earlier runs); Form1 on this
         /// thread, pumped while the tests wait, takes the notices as in the program.
         /// </summary>
-        private DevInfo RegisterSample(string address, out string file)
+        private DevInfo RegisterSample(string address, out string file, Func<string, string> edit = null)
         {
             file = Path.Combine(TestEnv.NewDeviceDir(), address + ".xml");
             File.Copy(Path.Combine(TestEnv.ProgramDir, "devices", address + ".xml"), file);
+            if (edit != null)
+                File.WriteAllText(file, edit(File.ReadAllText(file)));
             program = new Form1();
             IntPtr handle = program.Handle;
             DevInfoManager.CreateDevInfoManager(program);
@@ -123,6 +127,21 @@ namespace PSNv3.Tests
             Assert.True(WaitFor(() => !JobMonitor.Instance.CheckJobMonitor(job)));
             Assert.Same(job, Assert.Single(Jobs(eJobListType.End, dev.devName)));
             Assert.Equal(eJobStatus.Complete, job.JobStatus);
+        }
+
+        /// <summary>
+        /// An OpenAPI 5 device is asked for its jobs type by type; with no active job it gives an
+        /// empty list, which Manual Monitoring must not take for a failure.
+        /// </summary>
+        [Fact]
+        public void Version5DeviceWithNoActiveJobGivesAnEmptyJobList()
+        {
+            string file;
+            DevInfo dev = RegisterSample("127.0.0.11", out file,
+                text => Regex.Replace(text.Replace("Major=\"3\"", "Major=\"5\""), "<Jobs>.*</Jobs>", "<Jobs />", RegexOptions.Singleline));
+            ArrayList jobList = new ArrayList();
+            Assert.Equal(Form1.CERR_SUCCESS, dev.devComInstance.GetJobList(ref jobList));
+            Assert.Empty(jobList);
         }
 
         [Fact]

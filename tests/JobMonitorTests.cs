@@ -52,14 +52,16 @@ namespace PSNv3.Tests
                     form.Close();
         }
 
-        private DevInfo Register(string name, string address, bool openApi)
+        /// <summary>A registered device, connected unless the program's start has not reached it yet.</summary>
+        private DevInfo Register(string name, string address, bool openApi, bool connected = true)
         {
             DevInfo dev = new DevInfo();
             dev.devName = name;
             dev.prnName = name + " Printer";
             dev.devAddress = address;
             dev.isSupportedOpenAPI = openApi;
-            new DevObjectFactory().Create(dev, openApi);
+            if (connected)
+                new DevObjectFactory().Create(dev, openApi);
             DevInfoManager.Instance.AddRegisterdDevInfo(dev);
             registered.Add(name);
             return dev;
@@ -116,6 +118,30 @@ namespace PSNv3.Tests
             Assert.Equal(typeof(JobStatusDlgComplete), notice.Key);
             Assert.Contains("Budget.xlsx", notice.Value);
             Assert.Contains(Form1.rs.GetString("PrintComplete"), notice.Value);
+        }
+
+        /// <summary>
+        /// A print that starts while Form1's start still connects the devices, before it reaches
+        /// this one, is followed once they are connected (InitialDevConnect, then ResumeStart).
+        /// </summary>
+        [Fact]
+        public void JobPrintedWhileTheDevicesConnectIsFollowedOnceTheyAre()
+        {
+            StartProgram();
+            string device = Path.Combine(TestEnv.NewDeviceDir(), "127.0.0.56.xml");
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs>" + string.Format(OpenApiJob, "Status=\"Printing\" Detail=\"\"") + "</Jobs><History />", "1.3.6.1.4.1.32473.1.56"));
+            string name = "JM-Start-" + Guid.NewGuid().ToString("N");
+            DevInfo dev = Register(name, "127.0.0.56", true, false);
+
+            SendNotice(name + " Printer", "oapi-1");
+            Thread.Sleep(1000);
+            new DevObjectFactory().Create(dev, true);
+            JobMonitor.Instance.ResumeStart();
+            File.WriteAllText(device, string.Format(OpenApiDevice, "<Jobs /><History>" + string.Format(OpenApiJob, "Result=\"End\" DeleteCause=\"\"") + "</History>", "1.3.6.1.4.1.32473.1.56"));
+
+            KeyValuePair<Type, List<string>> notice = WaitForNotice(name);
+            Assert.Equal(typeof(JobStatusDlgComplete), notice.Key);
+            Assert.Contains("Budget.xlsx", notice.Value);
         }
 
         [Fact]

@@ -85,8 +85,9 @@ namespace PSNv3
 			if (devinfo != null)
 			{
 				// CERR_LOGIN_NOAUTHED stops monitoring for this printer; the user is told and no
-				// job record is created.
-				if (devinfo.devComInstance.CheckLoginError() == Form1.CERR_LOGIN_NOAUTHED)
+				// job record is created. A device not yet connected at start has no communicator:
+				// its job is recorded, and ResumeStart follows it once the devices are connected.
+				if (devinfo.devComInstance != null && devinfo.devComInstance.CheckLoginError() == Form1.CERR_LOGIN_NOAUTHED)
 				{
 					string msg = Form1.rs.GetString("ID_M_LoginErrorMonitorFail");
 					msg = msg.Replace("##DEVNAME##", devinfo.devName);

@@ -1525,7 +1525,7 @@ namespace PSNv3
                     ipData.JobType = type;
                     if (SDKv3.Get_Job_List(ipData, ref typeOpData, ref statusCode) == CConstDefine.FALSE)
                     {
-                        status = Form1.CMD_ERR;
+                        // A type the device does not list leaves the result of the others.
                     }
                     else
                     {
@@ -1544,8 +1544,8 @@ namespace PSNv3
                 // NOTE:COPY Modified Start
                 opData.JobList.Job = new cJob[ActiveJobList.Count];
                 opData.JobParaInf.Job = new cJob[ActiveJobListPara.Count];
+                // A device that answered for any type has given its list, though it may be empty.
                 short retLen = 0;
-                status = Form1.CMD_ERR;
                 foreach (cJob job in ActiveJobList)
                 {
                     opData.JobList.Job[retLen] = ActiveJobList[retLen];
@@ -2134,7 +2134,7 @@ namespace PSNv3
 
                     if (SDKv3.Get_Job_historyList(ipData, ref typeOpData, ref statusCode) == CConstDefine.FALSE)
                     {
-                        status = Form1.CMD_ERR;
+                        // A type the device does not list leaves the result of the others.
                     }
                     else
                     {
@@ -2150,8 +2150,8 @@ namespace PSNv3
                 }
                 opdata.JobhistoryList.JobHistory = new cJobHistory[HistoryJobList.Count];
                 opdata.JobhistoryParaInf.JobHistory = new cJobHistory[HistoryJobListPara.Count];
+                // A device that answered for any type has given its history, though it may be empty.
                 short retLen = 0;
-                status = Form1.CMD_ERR;
                 foreach (cJobHistory history in HistoryJobList)
                 {
                     opdata.JobhistoryList.JobHistory[retLen] = HistoryJobList[retLen];
