@@ -58,7 +58,7 @@ namespace PSNv3
         public abstract bool MonitorJobStatus(JobInfo jobInfo, bool full);
         public abstract int JobDelete(long jobID);
         public abstract int GetJobList(ref ArrayList jobList);
-        public abstract int SetJobIDReport(bool enable, bool full);
+        public abstract int SetJobIDReport(bool enable, bool overWrite);
         public abstract void Resume(JobInfo jobInfo);
         public abstract void AllReserveCancel();
         public abstract bool GetMiddleServerSettings(ref cGetMiddleServerSettingOPData data);

@@ -392,18 +392,18 @@ namespace PSNv3
 		/// <param name="driverList"></param>
 		private void GetDriverName( ref ArrayList driverList )
 		{
-			uint temp = 0;
-			uint temp2 = 0;
-			EnumPrinterDrivers( null, null, 3, IntPtr.Zero, 0, out temp, out temp2 );
-			if ( temp > 0 )
+			uint bufByte = 0;
+			uint queryDriverNum = 0;
+			EnumPrinterDrivers( null, null, 3, IntPtr.Zero, 0, out bufByte, out queryDriverNum );
+			if ( bufByte > 0 )
 			{
 				IntPtr buffPtr = IntPtr.Zero;
 				try
 				{
-					buffPtr = Marshal.AllocHGlobal( (int)temp );
+					buffPtr = Marshal.AllocHGlobal( (int)bufByte );
 					uint needByte = 0;
 					uint driverNum = 0;
-					EnumPrinterDrivers( null, null, 3, buffPtr, temp, out needByte, out driverNum );
+					EnumPrinterDrivers( null, null, 3, buffPtr, bufByte, out needByte, out driverNum );
 					CheckDriver( buffPtr, driverNum, ref driverList );
 				}
 				finally
@@ -426,17 +426,17 @@ namespace PSNv3
 		{
 			DRIVER_INFO_3[] DriverInfo = new DRIVER_INFO_3[(int)driverNum];
 			string check;
-			IntPtr pDataFile = IntPtr.Zero;
+			IntPtr pDependentFile = IntPtr.Zero;
 			for ( int i=0; i<driverNum; i++ )
 			{
 				DriverInfo[i] = new DRIVER_INFO_3();
 				DriverInfo[i] = (DRIVER_INFO_3)Marshal.PtrToStructure( pDriverInfo, typeof(DRIVER_INFO_3) );
-				pDataFile = DriverInfo[i].pDependentFiles;
-				if ( pDataFile != IntPtr.Zero )
+				pDependentFile = DriverInfo[i].pDependentFiles;
+				if ( pDependentFile != IntPtr.Zero )
 				{
 					do
 					{
-						check = Marshal.PtrToStringAnsi( pDataFile );
+						check = Marshal.PtrToStringAnsi( pDependentFile );
 						int len = check.Length;
                         if (len != 0)
                         {
@@ -452,7 +452,7 @@ namespace PSNv3
                                     }
                                 }
                             }
-                            pDataFile = (IntPtr)((long)pDataFile + len + 1);
+                            pDependentFile = (IntPtr)((long)pDependentFile + len + 1);
                         }
 					}while ( check.Length != 0 );
 				}
@@ -936,18 +936,18 @@ namespace PSNv3
 		public ArrayList GetUnRegisteredPrnInfo( Hashtable regDevList )
 		{
 			ArrayList unRegDevInfoList = new ArrayList();
-			bool unRegisteredPrnFlag;
+			bool registeredPrnFlag;
 			foreach( PrnInfo prnInfo in SupportedPrnInfoList )
 			{
-				unRegisteredPrnFlag = false;
+				registeredPrnFlag = false;
 				foreach( DevInfo devInfo in regDevList.Values )
 				{
 					if( devInfo.prnName == prnInfo.prnName )
 					{
-						unRegisteredPrnFlag = true;
+						registeredPrnFlag = true;
 					}
 				}
-				if( unRegisteredPrnFlag == false )
+				if( registeredPrnFlag == false )
 				{
 					unRegDevInfoList.Add(prnInfo);
 				}

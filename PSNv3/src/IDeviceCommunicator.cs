@@ -20,7 +20,7 @@ namespace PSNv3
         void Resume(JobInfo jobInfo);
         int JobDelete(long jobID);
         int GetJobList(ref ArrayList jobList);
-        int SetJobIDReport(bool enable, bool full);
+        int SetJobIDReport(bool enable, bool overWrite);
         void AllReserveCancel();
     }
 

@@ -250,12 +250,12 @@ namespace PSNv3
 		}
 		public void AddMonitorJob(JobInfo jobinfo)
 		{
-			bool lockSetting = false;
+			bool lockTaken = false;
 			try
 			{
 				// Monitor.Enter with a ref flag lets finally exit the lock only when it was
 				// actually taken.
-				Monitor.Enter(lockObje, ref lockSetting);
+				Monitor.Enter(lockObje, ref lockTaken);
 				if (!jobList.ContainsKey(jobinfo.ID))
 					jobList.Add(jobinfo.ID, jobinfo);
 				// Any monitored job switches the tray icon away from its default.
@@ -263,16 +263,16 @@ namespace PSNv3
 			}
 			finally
 			{
-				if (lockSetting) Monitor.Exit(lockObje);
+				if (lockTaken) Monitor.Exit(lockObje);
 			}
 		}
 		public bool IsExistDriverJobID(string driverjobid)
 		{
 			bool exist = false;
-			bool lockSetting = false;
+			bool lockTaken = false;
 			try
 			{
-				Monitor.Enter(lockObje, ref lockSetting);
+				Monitor.Enter(lockObje, ref lockTaken);
 				foreach (JobInfo jobinfo in jobList.Values)
 				{
 					if (driverjobid == jobinfo.DriverJobID)
@@ -281,16 +281,16 @@ namespace PSNv3
 			}
 			finally
 			{
-				if (lockSetting) Monitor.Exit(lockObje);
+				if (lockTaken) Monitor.Exit(lockObje);
 			}
 			return exist;
 		}
 		public void RemoveMonitorJob(JobInfo jobinfo)
 		{
-			bool lockSetting = false;
+			bool lockTaken = false;
 			try
 			{
-				Monitor.Enter(lockObje, ref lockSetting);
+				Monitor.Enter(lockObje, ref lockTaken);
 				if (jobList.ContainsKey(jobinfo.ID))
 					jobList.Remove(jobinfo.ID);
 				if (jobList.Count == 0)
@@ -298,7 +298,7 @@ namespace PSNv3
 			}
 			finally
 			{
-				if (lockSetting) Monitor.Exit(lockObje);
+				if (lockTaken) Monitor.Exit(lockObje);
 			}
 		}
 		public void CancelMonitor(string devName)

@@ -841,7 +841,7 @@ namespace PSNv3
             // A job not yet displayed is always reported on its first sighting, whatever its
             // status. This is forced at the end of the method.
             bool sendFlag = jobinfo.Display;
-            bool loop = false;
+            bool updated = false;
             jobinfo.Display = true;
 
             jobinfo.JobID = DevJobData.JobIndex;
@@ -885,7 +885,7 @@ namespace PSNv3
                 //正常完了
                 case S_COMPLETE:                  
                     {
-                        loop = true;
+                        updated = true;
                         jobinfo.UncompFlag = false;
                         jobinfo.Monitoring = false;  //オブジェクトから外す
                         jobinfo.JobStatus = eJobStatus.Complete;
@@ -932,7 +932,7 @@ namespace PSNv3
                 //セキュリティ印刷時
                 case S_PENDING_HELD:                  
                     {
-                        loop = true;
+                        updated = true;
                         jobinfo.UncompFlag = false;
                         jobinfo.Monitoring = false;  //オブジェクトから外す
                         jobinfo.JobStatus = eJobStatus.Complete;
@@ -968,7 +968,7 @@ namespace PSNv3
                 //異常終了時
                 case S_ABORT:                         
                     {
-                        loop = true;
+                        updated = true;
                         jobinfo.Monitoring = false;  // オブジェクトから外す
 
                         jobinfo.JobStatus = eJobStatus.Abort;
@@ -1016,7 +1016,7 @@ namespace PSNv3
                 // two cannot be told apart downstream.
                 case S_CANCEL:                        // ジョブキャンセル
                     {
-                        loop = true;
+                        updated = true;
                         jobinfo.JobStatus = eJobStatus.Abort;
                         jobinfo.strJobStatus = eJobStatus.Abort.ToString();
                         jobinfo.UncompFlag = false;
@@ -1041,13 +1041,13 @@ namespace PSNv3
                 //印刷中
                 case S_PRINTING:                      
                     {
-                        loop = true; 
+                        updated = true; 
 
                         // An empty detail means no alert, so a plain printing state is not
                         // republished.
                         if (detail.CompareTo("") == 0)
                         {
-                            loop = false;
+                            updated = false;
                         }
                         else
                         {
@@ -1057,7 +1057,7 @@ namespace PSNv3
                             // detail updates EventTime and the message key.
                             if (detail.CompareTo(jobinfo.AlertDetaile) == 0)
                             {
-                                loop = false;
+                                updated = false;
                             }
                             else
                             {
@@ -1090,11 +1090,11 @@ namespace PSNv3
                     {
                         // Same rules as the printing case: publish only when a non-empty alert
                         // detail changes.
-                        loop = true; 
+                        updated = true; 
 
                         if (detail.CompareTo("") == 0)
                         {
-                            loop = false;
+                            updated = false;
                         }
                         else
                         {
@@ -1102,7 +1102,7 @@ namespace PSNv3
                             jobinfo.strJobStatus = eJobStatus.Alert.ToString();
                             if (detail.CompareTo(jobinfo.AlertDetaile) == 0)
                             {
-                                loop = false;
+                                updated = false;
                             }
                             else
                             {
@@ -1150,7 +1150,7 @@ namespace PSNv3
 
                         if (oldJobType != jobinfo.JobType || oldDestination != jobinfo.Destination || oldOriginalNum != jobinfo.OriginalNum)
                         {
-                            loop = true;
+                            updated = true;
                         }
 
                         break;
@@ -1170,10 +1170,10 @@ namespace PSNv3
             // job shows up once.
             if (!sendFlag)
             {
-                loop = true;
+                updated = true;
             }
 
-            return loop;
+            return updated;
         }
 
         /// <summary>
