@@ -1308,55 +1308,55 @@ namespace PSNv3
 			switch( contInfo.Type ) 
 			{
 				// set String type
-				case 1:
+				case (short)CtrlType.String:
 					this.CreateAttribute( ref doc , ref nodeTmp , _TYPE_ATTRIBUTE , CtrlType.String.ToString() );
 					this.CreateStringTypeXml( ref doc , elm , contInfo );
 					break;
 					
 				// set Numeric type
-				case 2:
+				case (short)CtrlType.Numeric:
 					this.CreateAttribute( ref doc , ref nodeTmp , _TYPE_ATTRIBUTE , CtrlType.Numeric.ToString() );
 					this.CreateNumericTypeXml( ref doc , elm , contInfo );
 					break;
 				
 				// set DateAndTime type
-				case 4:
+				case (short)CtrlType.DateAndTime:
 					this.CreateAttribute( ref doc , ref nodeTmp , _TYPE_ATTRIBUTE , CtrlType.DateAndTime.ToString() );
 					this.CreateDateAndTimeTypeXml( ref doc , elm , contInfo );
 					break;
 					
 				// set Text type
-				case 5:
+				case (short)CtrlType.Text:
 					this.CreateAttribute( ref doc , ref nodeTmp , _TYPE_ATTRIBUTE , CtrlType.Text.ToString() );
 					this.CreateTextTypeXml( ref doc , elm , contInfo );
 					break;
 
 				// set StaticSelection type
-				case 6:
+				case (short)CtrlType.StaticSelection:
 					this.CreateAttribute( ref doc , ref nodeTmp , _TYPE_ATTRIBUTE , CtrlType.StaticSelection.ToString() );
 					this.CreateStaticSelectionTypeXml( ref doc , elm , contInfo );
 					break;
 					
 				// set Toggle type
-				case 3:
+				case (short)CtrlType.Toggle:
 					this.CreateAttribute( ref doc , ref nodeTmp , _TYPE_ATTRIBUTE , CtrlType.Toggle.ToString() );
 					this.CreateToggleTypeXml( ref doc , elm , contInfo );
 					break;
 					
 				// set SearchString type
-				case 10:
+				case (short)CtrlType.SearchString:
 					this.CreateAttribute( ref doc , ref nodeTmp , _TYPE_ATTRIBUTE , CtrlType.SearchString.ToString() );
 					this.CreateSearchStringTypeXml( ref doc , elm , contInfo );
 					break;
 
 				// set StringSelection type
-				case 9:
+				case (short)CtrlType.StringSelection:
 				this.CreateAttribute(ref doc, ref nodeTmp, _TYPE_ATTRIBUTE, CtrlType.StringSelection.ToString());
 				this.CreateStringSelectionTypeXml(ref doc, elm, contInfo);
 				break;
 
-				case 7:	
-				case 8:	
+				case (short)CtrlType.StaticMultipleSelection:	
+				case (short)CtrlType.DynamicSelection:	
 				break;
 			}
 		}
@@ -1603,49 +1603,49 @@ namespace PSNv3
 			{
 				// set String type
 				case "String":
-					cont.Type = 1;
+					cont.Type = (short)CtrlType.String;
 					this.SetStringControlInfo( node , ref cont );
 					break;
 
 				// set Numeric type
 				case "Numeric":
-					cont.Type = 2;
+					cont.Type = (short)CtrlType.Numeric;
 					this.SetNumericControlInfo( node , ref cont );
 					break;
 
 				// set DateandTime type
 				case "DateAndTime":
-					cont.Type = 4;
+					cont.Type = (short)CtrlType.DateAndTime;
 					this.SetDateAndTimeControlInfo( node , ref cont );
 					break;
 
 				// set Selection type
 				case "StaticSelection":
-					cont.Type = 6;
+					cont.Type = (short)CtrlType.StaticSelection;
 					this.SetStaticSelectionControlInfo( node , ref cont );
 					break;
 
 				// set Text type
 				case "Text":
-					cont.Type = 5;
+					cont.Type = (short)CtrlType.Text;
 					this.SetTextControlInfo( node , ref cont );
 					break;
 
 				// set Toggle type
 				case "Toggle":
-					cont.Type = 3;
+					cont.Type = (short)CtrlType.Toggle;
 					this.SetToggleControlInfo( node , ref cont );
 					break;
 
 				// set SearchString type
 				case "SearchString":
-					cont.Type = 10;
+					cont.Type = (short)CtrlType.SearchString;
 					this.SetSearchStringControlInfo( node , ref cont );
 					break;
 
                 // set StringSelection type
                 case "StringSelection":
-                    cont.Type = 9;
+                    cont.Type = (short)CtrlType.StringSelection;
                     this.SetStringSelectionControlInfo( node , ref cont );
 					break;
 

@@ -600,7 +600,7 @@ namespace PSNv3
             CultureInfo culture = new CultureInfo(Form1.GetInstallLanguage()); 
             Thread.CurrentThread.CurrentUICulture = culture;
 
-            DialogResult res = new DialogResult();
+            DialogResult res = DialogResult.None;
 
             // このデバイスは　Middle Server　で認証するように設定された場合
             if (devinfo.EnableMidleServer)

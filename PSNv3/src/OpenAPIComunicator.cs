@@ -820,14 +820,14 @@ namespace PSNv3
 		/// <returns>Acquisition result</returns>
 		public override int GetJobList(ref ArrayList jobList)
 		{
-			int status = Form1.CERR_SUCCESS;
+			int status = Form1.CMD_SUCCESS;
 
 			// Create the first argument call API data
 			cGetJobListOPData opdata = new cGetJobListOPData();
 
 			// Acquire job list
 			status = GetActiveJobListOffset(ref opdata);
-			if(status == Form1.CERR_SUCCESS){
+			if(status == Form1.CMD_SUCCESS){
 				for (int listCount = 0; listCount < opdata.JobList.ArraySize; listCount++)
 				{
 					JobInfo jbInfo = CreateJobInfoFromActiveJob(opdata.JobList.Job[listCount]);
@@ -925,7 +925,7 @@ namespace PSNv3
 			bool pcJob = jobinfo.PcJob;
 
 			//Acquire job list
-			if(GetActiveJobListOffset(ref opdata) == Form1.CERR_SUCCESS)
+			if(GetActiveJobListOffset(ref opdata) == Form1.CMD_SUCCESS)
 			{
 				for (int i = 0; i < opdata.JobList.ArraySize; i++)
 				{
@@ -1719,7 +1719,7 @@ namespace PSNv3
 					break;
 				case eComJobType.FAX_TRANSMIT:
 					returnJobtype = GetSendJobType(kondJob, jobinfo, destination, multiDestination);
-                    if ((int)returnJobtype == 0)
+                    if (returnJobtype == eJobType.Unknown)
                     {
                         returnJobtype = eJobType.Fax;
                     }
@@ -2450,7 +2450,7 @@ namespace PSNv3
 			{
                 bool resultHistory = false;
 
-				if (GetJobHistoryOffset(ref history) != 0)
+				if (GetJobHistoryOffset(ref history) != Form1.CMD_ERR)
 				{
 					for (int i = 0; i < history.JobhistoryList.ArraySize; ++i)
 					{
