@@ -180,7 +180,7 @@ namespace PSNv3
 			UInt32 ver = 1;
 			BDCDEVNAME outDevNameInfo = new BDCDEVNAME();
 
-			int r = BdcGetDevName(ref comm, ref ver, ref outDevNameInfo);
+			BdcGetDevName(ref comm, ref ver, ref outDevNameInfo);
 
 			return outDevNameInfo.ProductName;
 		}

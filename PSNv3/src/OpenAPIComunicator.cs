@@ -1035,8 +1035,8 @@ namespace PSNv3
             }
             else
             {
-                MajorVer = int.Parse("2", System.Globalization.CultureInfo.InvariantCulture);
-                MinorVer = int.Parse("0", System.Globalization.CultureInfo.InvariantCulture);
+                MajorVer = 2;
+                MinorVer = 0;
             }
             oapiMajorVer = MajorVer;
 		}
@@ -4085,9 +4085,7 @@ namespace PSNv3
         /// <param name="opdata">GetMiddleServerSettings</param>
         public override bool GetMiddleServerSettings(ref cGetMiddleServerSettingOPData opdata)
         {
-            bool result = false;
-            result = this.GetMiddleServerSetting();
-            return result;
+            return this.GetMiddleServerSetting();
         }
 
         #endregion
